@@ -205,7 +205,7 @@ public class AI_car : MonoBehaviour
             }
             else { brakeInput = 0f; }
 
-            if (weaponry_scr.Weapon != weaponry.weapon.None)
+            if (weaponry_scr.Weapon != weaponry.TypeWeapon.none)
             {
                 Vector3 dirToTarget = transform.InverseTransformPoint(weaponry_scr.target[id_target].position);
 
@@ -375,7 +375,7 @@ public class AI_car : MonoBehaviour
             }
             else { brakeInput = 0f; }
 
-            if (weaponry_scr.Weapon != weaponry.weapon.None)
+            if (weaponry_scr.Weapon != weaponry.TypeWeapon.none)
             {
                 Vector3 dirToTarget = transform.InverseTransformPoint(weaponry_scr.target[id_target].position);
 
@@ -493,7 +493,7 @@ public class AI_car : MonoBehaviour
         }
         else
         {
-            if (weaponry_scr.Weapon != weaponry.weapon.None)
+            if (weaponry_scr.Weapon != weaponry.TypeWeapon.none)
             {
                 Vector3 dirToTarget = transform.InverseTransformPoint(weaponry_scr.target[id_target_race].position);
 

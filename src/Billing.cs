@@ -33,6 +33,7 @@ public class Billing : MonoBehaviour
         OpenIABEventManager.restoreFailedEvent += OnRestoreFailed;
 
         OpenIABEventManager.queryInventorySucceededEvent += ProductDataReceived;
+        OpenIABEventManager.queryInventoryFailedEvent += OnQueryInventoryFailed;
     }
 
     void OnDestroy()
@@ -48,6 +49,7 @@ public class Billing : MonoBehaviour
         OpenIABEventManager.restoreFailedEvent -= OnRestoreFailed;
 
         OpenIABEventManager.queryInventorySucceededEvent -= ProductDataReceived;
+        OpenIABEventManager.queryInventoryFailedEvent -= OnQueryInventoryFailed;
 
     }
 

@@ -108,6 +108,7 @@ public class mode_game : MonoBehaviour
 
     void Start()
     {
+        StartCoroutine(AdmobAds());
         finish = false;
         installing_bomb_player = false;
         up_info_race = true;
