@@ -57,6 +57,7 @@ public class RCCCarControllerV2 : MonoBehaviour
                 if (ui) { gas = ui.gasInput; brake = ui.brakeInput; steer = ui.steerInput; }
             }
         }
+        if (float.IsNaN(steer)) steer = 0;
         // acceleration is the shop's figure (3000 to 7800): a thousandth of it in m/s² per unit of gas.
         float accel = acceleration / 1000f;
         if (gas > 0 && v * 3.6f < maxspeed) v += gas * accel * dt;

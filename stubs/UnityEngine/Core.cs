@@ -308,9 +308,12 @@ namespace UnityEngine
             return list;
         }
 
+        // A script that Destroy (without delay) has marked gets no more messages before it goes at the end of the frame.
         static void Run(string method)
         {
-            foreach (var b in Live()) if (b.started && !b.destroyed && b.enabled && b.gameObject.live) Call(b, method);
+            foreach (var b in Live())
+                if (b.started && !b.destroyed && b.enabled && b.gameObject.live && !destroys.Exists(d => d.time <= Time.time && (d.obj == b || d.obj == b.gameObject)))
+                    Call(b, method);
         }
 
         internal static void Step(Coroutine co)
@@ -397,13 +400,14 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 foreach (var c in go.transform.children.ToArray()) DestroyNow(c.gameObject);
-                foreach (var c in go.components.ToArray()) DestroyNow(c);
+                foreach (var c in go.components.ToArray()) if (!(c is Transform)) DestroyNow(c);
+                go.transform.destroyed = true;
                 go.transform.parentField?.children.Remove(go.transform);
                 scene.Remove(go);
             }
             else if (obj is Component c)
             {
-                if (c is Transform && !c.gameObject.destroyed) { DestroyNow(c.gameObject); return; }
+                if (c is Transform) { DestroyNow(c.gameObject); return; }
                 if (c.awoken && c.gameObject.live && c is Behaviour b && b.enabled) Call(c, "OnDisable");
                 if (c.awoken) Call(c, "OnDestroy");
                 if (!(c is Transform)) c.gameObject.components.Remove(c);
