@@ -210,7 +210,7 @@ public static class Scenes
                 p.transform.position = Quaternion.Euler(0, a, 0) * new Vector3(0, 0, -25);
                 p.transform.rotation = Quaternion.Euler(0, a, 0);
             }
-            else p.transform.position = new Vector3(80 - 8 + 4 * i, 0, -8);
+            else p.transform.position = new Vector3(80 - 12 + 6 * i, 0, -8);
         }
         ui.point_track_trick = Go("point_track_trick");
         ui.ChekPoint = Go("ChekPoint");
@@ -233,7 +233,7 @@ public static class Scenes
             ui.panel_control[s] = Go("panel_control" + s, controls, false);
             foreach (var role in schemes[s])
             {
-                var j = Ui<VirtualJoystick>(role.ToLower(), ui.panel_control[s]);
+                var j = Ui<VirtualJoystick>(role == "Break" ? "brake" : role == "SteeringWheel" ? "steering_wheel" : role.ToLower(), ui.panel_control[s]);
                 j.CarControl = (VirtualJoystick.TypeCarControl)Enum.Parse(typeof(VirtualJoystick.TypeCarControl), role);
                 if (role == "SteeringWheel") j.transform.position = new Vector3(250, 200, 0);
             }
