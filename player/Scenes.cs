@@ -210,7 +210,7 @@ public static class Scenes
                 p.transform.position = Quaternion.Euler(0, a, 0) * new Vector3(0, 0, -25);
                 p.transform.rotation = Quaternion.Euler(0, a, 0);
             }
-            else p.transform.position = new Vector3(80 - 12 + 6 * i, 0, -8);
+            else p.transform.position = new Vector3(150 - 12 + 6 * i, 0, -8);
         }
         ui.point_track_trick = Go("point_track_trick");
         ui.ChekPoint = Go("ChekPoint");
@@ -218,7 +218,7 @@ public static class Scenes
             for (int k = 0; k < 8; k++)
             {
                 float a = k * 45f * Mathf.Deg2Rad;
-                var at = new Vector3(80 * (float)Math.Cos(a), 0, 80 * (float)Math.Sin(a));
+                var at = new Vector3(150 * (float)Math.Cos(a), 0, 150 * (float)Math.Sin(a));
                 Go("point" + k, ui.point_track_trick, position: at);
                 if (number == 3 && k % 2 == 0) Go("chek" + k / 2, ui.ChekPoint, position: at);
             }

@@ -283,6 +283,7 @@ public class AI_car : MonoBehaviour
     {
         if (timer_select_id_target <= 0)
         {
+            id_target = 0;
             if (bomb_car == true)
             {
                 float dist = Vector3.Distance(my_transform.position, weaponry_scr.target[0].position);

@@ -62,7 +62,7 @@ public class RCCCarControllerV2 : MonoBehaviour
         float accel = acceleration / 1000f;
         if (gas > 0 && v * 3.6f < maxspeed) v += gas * accel * dt;
         else if (gas < 0 && v * 3.6f > -maxspeed / 4f) v += gas * accel * dt;
-        else if (gas == 0) v = Mathf.MoveTowards(v, 0, 1f * dt);
+        else if (gas == 0) v = Mathf.MoveTowards(v, 0, 4f * dt);
         if (brake > 0 && v > 0) v = Mathf.Max(0, v - brake * accel * 2f * dt);
         float grip = Mathf.Clamp01(Mathf.Abs(v) / 5f) * (v < 0 ? -1 : 1);
         transform.rotation = transform.rotation * Quaternion.Euler(0, steer * steerAngle * grip * dt, 0);
