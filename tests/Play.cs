@@ -29,6 +29,47 @@ public abstract class Play : IDisposable
         Assert.Empty(Engine.Errors);
     }
 
+    protected static UI_elements Ui => Main<UI_elements>();
+    protected static mode_game Mode => Main<mode_game>();
+    protected static GameObject Player => Ui.car_target[0];
+    protected static GameObject Car(int slot) => Ui.car_target[slot];
+
+    protected static void Race(string track, int mode, int goal = 5, int car = 0, int control = 0)
+    {
+        PlayerPrefs.SetString("name_pleyer", "Bob");
+        PlayerPrefs.SetInt("id_car_select", car);
+        PlayerPrefs.SetInt("mode_game", mode);
+        PlayerPrefs.SetInt("game_goal", goal);
+        PlayerPrefs.SetInt("control", control);
+        Load(track);
+    }
+
+    protected static void Go() => Do("click click_to_continue", "frames 245");
+
+    protected static int Id(int slot) => Car(slot).GetComponent<RCCCarControllerV2>().ID_Car;
+    protected static weaponry Arms(int slot) => Car(slot).GetComponent<weaponry>();
+
+    // Rivals hold still where a test puts them, relative to the player's car.
+    protected static void Hold(int slot, Vector3 local)
+    {
+        Car(slot).GetComponent<RCCCarControllerV2>().canControl = false;
+        Car(slot).transform.position = Player.transform.position + Player.transform.rotation * local;
+        Car(slot).transform.rotation = Player.transform.rotation;
+    }
+
+    // What a rocket of the player's does to a car it hits.
+    protected static void Rocket(int slot, float damage)
+    {
+        Car(slot).transform.SendMessage("ApplyDamage", damage);
+        Arms(slot).id_car_clash = Id(0);
+    }
+
+    protected static bool Until(System.Func<bool> done, int seconds)
+    {
+        for (int i = 0; i < seconds * 10 && !done(); i++) Frames(6);
+        return done();
+    }
+
     protected static void Do(params string[] commands) { foreach (var c in commands) Program.Run(c); }
     protected static void Frames(int n) => Engine.Frames(n);
     protected static void Load(string scene) { Engine.Load(scene); Engine.Frame(); }

@@ -5,23 +5,6 @@ using Xunit;
 
 public class RaceTests : Play
 {
-    protected UI_elements Ui => Main<UI_elements>();
-    protected mode_game Mode => Main<mode_game>();
-    protected GameObject Player => Ui.car_target[0];
-    protected GameObject Car(int slot) => Ui.car_target[slot];
-
-    protected void Race(string track, int mode, int goal = 5, int car = 0, int control = 0)
-    {
-        PlayerPrefs.SetString("name_pleyer", "Bob");
-        PlayerPrefs.SetInt("id_car_select", car);
-        PlayerPrefs.SetInt("mode_game", mode);
-        PlayerPrefs.SetInt("game_goal", goal);
-        PlayerPrefs.SetInt("control", control);
-        Load(track);
-    }
-
-    protected void Go() => Do("click click_to_continue", "frames 245");
-
     [Fact]
     public void R1_setup_places_the_chosen_car_and_four_rivals_applies_settings_and_holds_them()
     {
