@@ -24,7 +24,7 @@ namespace UnityEngine
         internal Object Copy() => (Object)MemberwiseClone();
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t) { if (obj) Engine.destroys.Add((Time.time + t, obj)); }
+        public static void Destroy(Object obj, float t) { if (obj) Engine.destroys.Add((Time.now + t, obj)); }
         public static Object Instantiate(Object original) => Engine.Clone(original, null, Quaternion.identity);
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position, rotation);
     }
@@ -143,7 +143,7 @@ namespace UnityEngine
         }
         public Coroutine StartCoroutine(string methodName) =>
             StartCoroutine((IEnumerator)Engine.Invoke(this, Engine.Method(GetType(), methodName), null));
-        public void Invoke(string methodName, float time) => Engine.invokes.Add((Time.time + time, this, methodName));
+        public void Invoke(string methodName, float time) => Engine.invokes.Add((Time.now + time, this, methodName));
     }
 
     public sealed class Coroutine
@@ -157,8 +157,9 @@ namespace UnityEngine
 
     public class WaitForSeconds
     {
-        internal float seconds;
+        internal double seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
+        internal WaitForSeconds(double until) { seconds = until; }
     }
 
     public sealed class Transform : Component
@@ -224,8 +225,8 @@ namespace UnityEngine
     {
         internal static List<GameObject> scene = new List<GameObject>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
-        internal static List<(float time, MonoBehaviour owner, string method)> invokes = new List<(float, MonoBehaviour, string)>();
-        internal static List<(float time, Object obj)> destroys = new List<(float, Object)>();
+        internal static List<(double time, MonoBehaviour owner, string method)> invokes = new List<(double, MonoBehaviour, string)>();
+        internal static List<(double time, Object obj)> destroys = new List<(double, Object)>();
         internal static bool building;
         internal static string pendingLevel;
         static double fixedTime;
@@ -264,7 +265,7 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time.deltaTime = Time.frameTime * Time.timeScale;
-            Time.time += Time.deltaTime;
+            Time.now += Time.deltaTime;
             foreach (var b in Live()) if (!b.started && b.gameObject.live && b.enabled) { b.started = true; Call(b, "Start"); }
             fixedTime += Time.deltaTime;
             float dt = Time.deltaTime;
@@ -280,19 +281,19 @@ namespace UnityEngine
             foreach (var co in coroutines.ToArray())
             {
                 if (co.done || co.frame == Time.frameCount) continue;
-                if (co.wait is WaitForSeconds w && Time.time + 1e-4f < w.seconds) continue;
+                if (co.wait is WaitForSeconds w && Time.now + 1e-6 < w.seconds) continue;
                 if (co.wait is WWW www && !www.isDone) continue;
                 if (co.wait is Coroutine inner && !inner.done) continue;
                 Step(co);
             }
             coroutines.RemoveAll(c => c.done);
             Run("LateUpdate");
-            foreach (var inv in invokes.FindAll(i => i.time <= Time.time))
+            foreach (var inv in invokes.FindAll(i => i.time <= Time.now + 1e-6))
             {
                 invokes.Remove(inv);
                 if (inv.owner) Invoke(inv.owner, Method(inv.owner.GetType(), inv.method), null);
             }
-            foreach (var d in destroys.FindAll(d => d.time <= Time.time))
+            foreach (var d in destroys.FindAll(d => d.time <= Time.now + 1e-6))
             {
                 destroys.Remove(d);
                 if (d.obj) DestroyNow(d.obj);
@@ -312,7 +313,7 @@ namespace UnityEngine
         static void Run(string method)
         {
             foreach (var b in Live())
-                if (b.started && !b.destroyed && b.enabled && b.gameObject.live && !destroys.Exists(d => d.time <= Time.time && (d.obj == b || d.obj == b.gameObject)))
+                if (b.started && !b.destroyed && b.enabled && b.gameObject.live && !destroys.Exists(d => d.time <= Time.now + 1e-6 && (d.obj == b || d.obj == b.gameObject)))
                     Call(b, method);
         }
 
@@ -325,7 +326,7 @@ namespace UnityEngine
             if (!more) { co.done = true; return; }
             co.frame = Time.frameCount;
             co.wait = co.routine.Current;
-            if (co.wait is WaitForSeconds w) co.wait = new WaitForSeconds(Time.time + w.seconds);
+            if (co.wait is WaitForSeconds w) co.wait = new WaitForSeconds(Time.now + w.seconds);
             if (co.wait is IEnumerator nested) co.wait = co.owner.StartCoroutine(nested);
         }
 

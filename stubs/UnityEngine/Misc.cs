@@ -12,7 +12,9 @@ namespace UnityEngine
     public static class Time
     {
         internal const float frameTime = 1f / 60f;
-        public static float deltaTime, time;
+        internal static double now;
+        public static float deltaTime;
+        public static float time => (float)now;
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
         public static int frameCount;
