@@ -92,6 +92,10 @@ public class CombatTests : Play
         Race("track_1", 0);
         Go();
         Assert.True(Until(() => Enumerable.Range(1, 4).Any(i => Arms(i).Car_HP < 100), 30));
+
+        Race("track_1", 0);
+        Go();
+        for (int i = 2; i < 5; i++) Hold(i, new Vector3(-60 * i, 0, -60));
         Car(1).transform.position = new Vector3(300, 0, 300);
         Car(1).GetComponent<RCCCarControllerV2>().maxspeed = 0;
         Car(1).GetComponent<Rigidbody>().Sleep();
