@@ -11,7 +11,7 @@ using Xunit;
 public class MenuTests : Play
 {
     static readonly Color Highlight = new Color(1f, 0.65f, 0.35f, 1f);
-    menu M => Main<menu>();
+    menu M => Scene<menu>();
 
     void Start(string name = "Bob")
     {
@@ -223,7 +223,7 @@ public class MenuTests : Play
     public void M10_a_swipe_spins_the_platform_which_coasts_and_turns_to_230_for_tuning()
     {
         Start();
-        var platform = Main<AngarCamera>().platform.transform;
+        var platform = Scene<AngarCamera>().platform.transform;
         Do("frames 60");
         float idle = platform.eulerAngles.y;
         Do("touch 600 300 -6 0", "frames 30");
@@ -256,7 +256,7 @@ public class MenuTests : Play
         Assert.Contains("Transaction restored: rating_1200", output.ToString());
         Assert.Equal(1, PlayerPrefs.GetInt("restores"));
         Load("menu");
-        Assert.False(Main<menu>().Panel_shop.transform.Find("button_restores").gameObject.activeSelf);
+        Assert.False(Scene<menu>().Panel_shop.transform.Find("button_restores").gameObject.activeSelf);
         // The next start consumes what was bought.
         Assert.Contains("Consume purchase succeded: Purchase money_50k", output.ToString());
     }

@@ -10,11 +10,6 @@ public class ModeTests : Play
     static player_info Row(int slot) => Mode.player_info.First(p => p.id_car == Id(slot));
     static bool Finished => Ui.finish_info.activeSelf;
 
-    static void HoldAll()
-    {
-        for (int i = 1; i < 5; i++) Hold(i, new Vector3(60 * i - 150, 0, 60));
-    }
-
     // The finish screen's figures: place, damage dealt, money and rating.
     static int Place => int.Parse(Ui.text_player_number_finish.text.Split(' ').Last());
     static int Damage => int.Parse(Ui.Text_points.text);

@@ -29,8 +29,8 @@ public abstract class Play : IDisposable
         Assert.Empty(Engine.Errors);
     }
 
-    protected static UI_elements Ui => Main<UI_elements>();
-    protected static mode_game Mode => Main<mode_game>();
+    protected static UI_elements Ui => Scene<UI_elements>();
+    protected static mode_game Mode => Scene<mode_game>();
     protected static GameObject Player => Ui.car_target[0];
     protected static GameObject Car(int slot) => Ui.car_target[slot];
 
@@ -57,6 +57,11 @@ public abstract class Play : IDisposable
         Car(slot).transform.rotation = Player.transform.rotation;
     }
 
+    protected static void HoldAll()
+    {
+        for (int i = 1; i < 5; i++) Hold(i, new Vector3(60 * i - 150, 0, 60));
+    }
+
     // What a rocket of the player's does to a car it hits.
     protected static void Rocket(int slot, float damage)
     {
@@ -73,7 +78,7 @@ public abstract class Play : IDisposable
     protected static void Do(params string[] commands) { foreach (var c in commands) Program.Run(c); }
     protected static void Frames(int n) => Engine.Frames(n);
     protected static void Load(string scene) { Engine.Load(scene); Engine.Frame(); }
-    protected static T Main<T>() => Camera.main.GetComponent<T>();
+    protected static T Scene<T>() => Camera.main.GetComponent<T>();
     protected static bool Shows(string line) => Program.Screen().Contains(line);
     protected static float Turn(float from, float to) => ((to - from) % 360 + 540) % 360 - 180;
 

@@ -27,14 +27,14 @@ public class RaceTests : Play
         Assert.Equal(5, ids.Count);
         Assert.Equal(2, Player.GetComponent<RCCCarControllerV2>().ID_Car);
         Assert.False(Player.GetComponent<AI_car>());
-        Assert.Same(Player.transform, Main<RCCCarCamera>().playerCar);
+        Assert.Same(Player.transform, Scene<RCCCarCamera>().playerCar);
         Assert.True(AudioListener.pause);
         Assert.Equal(0.4f, AudioListener.volume);
         Assert.Equal(260, Camera.main.farClipPlane);
         Assert.Equal(LightShadows.Soft, Ui.Directional_light.shadows);
         Assert.True(Ui.auto_fire_toggle.gameObject.activeSelf);
-        Assert.Equal(5.5f, Main<RCCCarCamera>().distance);
-        Assert.Equal(2.25f, Main<RCCCarCamera>().height);
+        Assert.Equal(5.5f, Scene<RCCCarCamera>().distance);
+        Assert.Equal(2.25f, Scene<RCCCarCamera>().height);
         Assert.True(Ui.panel_control[1].activeSelf);
         Assert.False(Ui.panel_control[0].activeSelf);
         Assert.Equal(VirtualJoystick.TypeCarControl.SteeringWheel, Ui.VirtualJoystick_SteerInput.CarControl);
@@ -73,6 +73,7 @@ public class RaceTests : Play
     {
         Race("track_2", 3);
         Go();
+        HoldAll();
         var car = Player.transform;
         var rcc = Player.GetComponent<RCCCarControllerV2>();
         Vector3 start = car.position;
@@ -113,17 +114,17 @@ public class RaceTests : Play
         Assert.True(Ui.paused_setting.activeSelf);
         Do("set Slider_dist 1", "set Slider_height 0.5", "click paused_button 3");
         Assert.Equal(1f, PlayerPrefs.GetFloat("camera_setting_dist"));
-        Assert.Equal(2.5f, Main<RCCCarCamera>().height);
+        Assert.Equal(2.5f, Scene<RCCCarCamera>().height);
         Assert.Equal(0, Time.timeScale);
         Do("click paused_button 4");
         Assert.Equal(0.5f, PlayerPrefs.GetFloat("camera_setting_dist"));
-        Assert.Equal(5.5f, Main<RCCCarCamera>().distance);
+        Assert.Equal(5.5f, Scene<RCCCarCamera>().distance);
         Do("click paused_button 0");
         Assert.Equal(1, Time.timeScale);
         Assert.False(Ui.panel_paused.activeSelf);
         Do("click paused_button 2", "frames 2");
         Assert.Equal("menu", Engine.LoadedLevel);
-        Assert.True(Main<menu>().interface_select_car.activeSelf);
+        Assert.True(Scene<menu>().interface_select_car.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("with_game"));
     }
 }
