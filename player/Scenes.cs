@@ -250,7 +250,11 @@ public static class Scenes
         Many<Text>("damage", 5, ui.obj_DAMAGE);
         foreach (var n in new[] { "Text_points", "text_reward_rating", "text_reward_money", "text_PLACE", "text_PLAYER", "text_attainment", "text_finish_damage", "text_player_number_finish", "Text_finish_continue" })
             typeof(UI_elements).GetField(n).SetValue(ui, Ui<Text>(n, ui.finish_info));
+        foreach (var n in new[] { "Text_info_paused_panel", "Text_info_condition_game", "Text_goal_game", "Text_button_continue", "Text_button_options", "Text_button_quit" })
+            typeof(UI_elements).GetField(n).SetValue(ui, Ui<Text>(n, ui.panel_paused));
         ui.paused_setting = Go("paused_setting", ui.panel_paused, false);
+        foreach (var n in new[] { "Text_camera_setting", "Text_camera_setting_dist", "Text_camera_setting_height", "Text_finish_setting_default" })
+            typeof(UI_elements).GetField(n).SetValue(ui, Ui<Text>(n, ui.paused_setting));
         ui.Slider_dist = Ui<Slider>("Slider_dist", ui.paused_setting);
         ui.Slider_height = Ui<Slider>("Slider_height", ui.paused_setting);
         ui.button_paused = Go("button_paused", ui.panel_paused);
@@ -258,6 +262,7 @@ public static class Scenes
         ui.panel_info = Go("panel_info");
         ui.Text_point_number = Ui<Text>("Text_point_number", Go("point_number", ui.panel_info, false));
         ui.Text_timer_hit = Ui<Text>("Text_timer_hit", Go("timer_hit", ui.panel_info, false));
+        ui.Text_time_race = Ui<Text>("Text_time_race", ui.Text_timer_hit.transform.parent.gameObject);
         ui.auto_fire_toggle = Ui<Toggle>("auto_fire_toggle", ui.panel_info);
         ui.Image_HP_car = Ui<Image>("Image_HP_car", ui.panel_info);
         ui.icon_rocket_fill = Ui<Image>("icon_rocket_fill", Go("icon_rocket", ui.panel_info));
