@@ -16,8 +16,7 @@ public class CombatTests : Play
         PlayerPrefs.SetInt("weapon_select_0", 1);
         Race("track_1", 0);
         Go();
-        Hold(1, new Vector3(3, 0, 30));
-        for (int i = 2; i < 5; i++) Hold(i, new Vector3(-60 * i, 0, -60));
+        Target(new Vector3(3, 0, 30));
         Assert.True(Shows("text_number_rocket: 20"));
         Do("frames 2");
         Assert.True(Ui.image_aim.activeSelf);
@@ -37,8 +36,7 @@ public class CombatTests : Play
         PlayerPrefs.SetInt("weapon_select_0", 2);
         Race("track_1", 0);
         Go();
-        Hold(1, new Vector3(3, 0, 30));
-        for (int i = 2; i < 5; i++) Hold(i, new Vector3(-60 * i, 0, -60));
+        Target(new Vector3(3, 0, 30));
         Assert.True(Shows("text_number_bullet: 50"));
         Do("frames 2", "set auto_fire_toggle 1", "frames 25");
         Assert.False(Ui.VirtualJoystick_Fire.gameObject.activeSelf);
@@ -58,8 +56,7 @@ public class CombatTests : Play
         PlayerPrefs.SetInt("car_acceleration", 7800);
         Race("track_1", 0);
         Go();
-        Hold(1, new Vector3(0, 0, 30));
-        for (int i = 2; i < 5; i++) Hold(i, new Vector3(-60 * i, 0, -60));
+        Target(new Vector3(0, 0, 30));
         Arms(1).Car_HP = 5;
         Vector3 spawn = Ui.point_spawn_car.transform.GetChild(1).position;
         Do("pointer enter gas");
@@ -95,8 +92,8 @@ public class CombatTests : Play
 
         Race("track_1", 0);
         Go();
-        for (int i = 2; i < 5; i++) Hold(i, new Vector3(-60 * i, 0, -60));
-        Car(1).transform.position = new Vector3(300, 0, 300);
+        Target(new Vector3(300, 0, 300));
+        Car(1).GetComponent<RCCCarControllerV2>().canControl = true;
         Car(1).GetComponent<RCCCarControllerV2>().maxspeed = 0;
         Car(1).GetComponent<Rigidbody>().Sleep();
         Do("frames 1230");
@@ -186,8 +183,7 @@ public class CombatTests : Play
         PlayerPrefs.SetInt("quality_graphics", 1);
         Race("track_1", 0);
         Go();
-        Hold(1, new Vector3(3, 0, 30));
-        for (int i = 2; i < 5; i++) Hold(i, new Vector3(-60 * i, 0, -60));
+        Target(new Vector3(3, 0, 30));
         Do("frames 2", "pointer enter fire", "frames 1", "pointer exit fire");
         var trail = Named("trail(Clone)").Single();
         var hit = Named("hit_bullets(Clone)").Single();

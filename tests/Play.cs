@@ -19,6 +19,8 @@ public abstract class Play : IDisposable
         if (!registered) { Scenes.Register(); registered = true; }
         PlayerPrefs.Use(Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt"));
         Time.timeScale = 1;
+        Input.touches = new Touch[0];
+        Input.acceleration = Vector3.zero;
         Engine.Errors.Clear();
         Console.SetOut(output);
     }
@@ -55,6 +57,13 @@ public abstract class Play : IDisposable
         Car(slot).GetComponent<RCCCarControllerV2>().canControl = false;
         Car(slot).transform.position = Player.transform.position + Player.transform.rotation * local;
         Car(slot).transform.rotation = Player.transform.rotation;
+    }
+
+    // One rival held ahead of the player, the others out of the way.
+    protected static void Target(Vector3 ahead)
+    {
+        Hold(1, ahead);
+        for (int i = 2; i < 5; i++) Hold(i, new Vector3(-60 * i, 0, -60));
     }
 
     protected static void HoldAll()

@@ -82,10 +82,9 @@ public class RuleTests : Play
         PlayerPrefs.SetInt("game_complexity", 2);
         Race("track_1", 0);
         Go();
-        for (int i = 2; i < 5; i++) Hold(i, new Vector3(-60 * i, 0, -60));
         foreach (var (speed, rival) in new[] { (3f, 98.7f), (60f, 66.2f) })
         {
-            Hold(1, new Vector3(0, 0, 5.2f));
+            Target(new Vector3(0, 0, 5.2f));
             Car(1).GetComponent<Rigidbody>().velocity = Player.transform.forward * -speed;
             Do("frames 60");
             Assert.Equal(rival, Arms(1).Car_HP, 1);
