@@ -13,15 +13,6 @@ public class MenuTests : Play
     static readonly Color Highlight = new Color(1f, 0.65f, 0.35f, 1f);
     menu M => Scene<menu>();
 
-    void Start(string name = "Bob")
-    {
-        PlayerPrefs.SetInt("first_start_game", 1);
-        PlayerPrefs.SetInt("buy_car_0", 1);
-        PlayerPrefs.SetString("name_pleyer", name);
-        Load("menu");
-        Frames(1);
-    }
-
     [Fact]
     public void M1_first_launch_stores_defaults_takes_the_machine_language_and_asks_for_a_name()
     {
@@ -62,7 +53,7 @@ public class MenuTests : Play
     [Fact]
     public void M3_options_store_each_setting_and_highlight_it()
     {
-        Start();
+        Garage();
         Do("click menu_button 1", "frames 1");
         Assert.True(M.panel_options.activeSelf);
         Do("click button_options 2");
@@ -93,7 +84,7 @@ public class MenuTests : Play
     [Fact]
     public void M4_language_change_refills_texts_and_is_kept_for_the_next_start()
     {
-        Start();
+        Garage();
         Do("click menu_button 1", "frames 1", "set Dropdown_language 6", "click game_setting 0", "frames 1");
         Assert.Equal("Jouer", M.text_button_pred_menu[0].text);
         Assert.Equal(6, PlayerPrefs.GetInt("language"));
@@ -105,7 +96,7 @@ public class MenuTests : Play
     [Fact]
     public void M5_cars_are_shown_with_their_bars_and_bought_with_rating_points()
     {
-        Start();
+        Garage();
         Do("click menu_button 0", "frames 200");
         Assert.True(M.interface_select_car.activeSelf);
         Assert.True(M.car_player[0].activeSelf);
@@ -132,7 +123,7 @@ public class MenuTests : Play
     public void M6_tuning_prices_pay_in_money_raise_the_level_and_stop_at_three()
     {
         PlayerPrefs.SetInt("player_money", 20000);
-        Start();
+        Garage();
         Do("click menu_button 0", "frames 1", "click UP_car 0", "click UP_car 1", "frames 1");
         Assert.True(M.panel_tuning.activeSelf);
         Assert.Equal("Buy for 2500$", M.text_button_pred_menu[3].text);
@@ -164,7 +155,7 @@ public class MenuTests : Play
     {
         PlayerPrefs.SetInt("car_up_0_4", 1);
         PlayerPrefs.SetInt("car_up_0_5", 1);
-        Start();
+        Garage();
         Do("click menu_button 0", "frames 1", "click select_weapon 1", "frames 1");
         Assert.Equal(2, PlayerPrefs.GetInt("weapon_select_0"));
         Assert.Equal(Color.green, M.Button_select_mini_gun.GetComponent<Image>().color);
@@ -182,7 +173,7 @@ public class MenuTests : Play
     public void M8_paint_previews_pays_500_and_undoes_an_unpaid_preview()
     {
         PlayerPrefs.SetInt("player_money", 1000);
-        Start();
+        Garage();
         var body = M.car_player[0].GetComponent<menu_car_setting>().material_car_body;
         var old = body.color;
         Do("click menu_button 0", "frames 1", "click color_car 0", "click color_car 3", "frames 1");
@@ -201,7 +192,7 @@ public class MenuTests : Play
     public void M9_mode_choice_stores_mode_and_goal_and_start_loads_its_track()
     {
         PlayerPrefs.SetInt("mode_game_win_0", 12);
-        Start();
+        Garage();
         Do("click menu_button 0", "frames 1", "click select_mode 99");
         Assert.Equal(180, PlayerPrefs.GetInt("car_max_speed"));
         Assert.Equal(3000, PlayerPrefs.GetInt("car_acceleration"));
@@ -222,7 +213,7 @@ public class MenuTests : Play
     [Fact]
     public void M10_a_swipe_spins_the_platform_which_coasts_and_turns_to_230_for_tuning()
     {
-        Start();
+        Garage();
         var platform = Scene<AngarCamera>().platform.transform;
         Do("frames 60");
         float idle = platform.eulerAngles.y;
@@ -238,7 +229,7 @@ public class MenuTests : Play
     [Fact]
     public void M11_purchases_are_unpaid_unless_marked_paid_and_restore_hides_its_button()
     {
-        Start();
+        Garage();
         Assert.Contains("Billing is supported", output.ToString());
         for (int i = 0; i < 10; i++) Do("click buy_button " + i);
         Assert.Equal(0, PlayerPrefs.GetInt("player_money"));
@@ -265,7 +256,7 @@ public class MenuTests : Play
     public void M12_rate_us_asks_at_zero_fills_stars_and_opens_the_store_for_three_or_more()
     {
         PlayerPrefs.SetInt("RateUs", 0);
-        Start();
+        Garage();
         var rate = Find<RateUs>();
         Assert.True(rate.PanelRateUs.activeSelf);
         Do("click button_rate 2", "frames 60");
@@ -274,18 +265,18 @@ public class MenuTests : Play
         Assert.Equal(10, PlayerPrefs.GetInt("RateUs"));
         Assert.False(rate.PanelRateUs.activeSelf);
         PlayerPrefs.SetInt("RateUs", 0);
-        Start();
+        Garage();
         Do("click button_rate 3", "click button_rate_ok 0");
         Assert.Contains("OpenURL: market://details?id=", output.ToString());
         Assert.Equal(99, PlayerPrefs.GetInt("RateUs"));
-        Start();
+        Garage();
         Assert.False(Find<RateUs>().PanelRateUs.activeSelf);
     }
 
     [Fact]
     public void M13_share_buttons_open_the_fan_page_a_tweet_the_store_and_the_developer_page()
     {
-        Start();
+        Garage();
         Do("click menu_button 2", "click soc_button 0", "click soc_button 1", "click soc_button 2");
         var opened = output.ToString();
         Assert.Contains("OpenURL: market://search?q=pub:", opened);
@@ -328,18 +319,18 @@ public class MenuTests : Play
         var proxy = System.Net.Http.HttpClient.DefaultProxy;
         try
         {
-            Start();
+            Garage();
             Assert.Equal(1, PlayerPrefs.GetInt("First_run"));
             Assert.False(Find<add_baner>().baner_1.activeSelf);
             System.Net.Http.HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + Proxy());
-            Start();
+            Garage();
             Assert.True(BannerAfterCheck());
             Do("click baner_close 1");
             Assert.Equal(1000, PlayerPrefs.GetInt("player_money"));
             Assert.Equal(1, PlayerPrefs.GetInt("active_game_baner_1_0"));
             Assert.Equal(5, PlayerPrefs.GetInt("temp_close"));
             Assert.Contains("OpenURL: market://details?id=", output.ToString());
-            Start();
+            Garage();
             Assert.Equal(4, PlayerPrefs.GetInt("temp_close"));
         }
         finally { System.Net.Http.HttpClient.DefaultProxy = proxy; }
@@ -353,7 +344,7 @@ public class MenuTests : Play
         {
             PlayerPrefs.SetInt("First_run", 1);
             PlayerPrefs.SetInt("temp_close", 2);
-            Start();
+            Garage();
             Assert.False(BannerAfterCheck());
             Assert.Equal(1, PlayerPrefs.GetInt("temp_close"));
             PlayerPrefs.SetInt("temp_close", 0);
@@ -362,11 +353,11 @@ public class MenuTests : Play
             int port = ((IPEndPoint)closed.LocalEndpoint).Port;
             closed.Stop();
             System.Net.Http.HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
-            Start();
+            Garage();
             Assert.False(BannerAfterCheck());
             PlayerPrefs.SetInt("active_game_baner_1_0", 1);
             System.Net.Http.HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + Proxy());
-            Start();
+            Garage();
             Assert.False(BannerAfterCheck());
         }
         finally { System.Net.Http.HttpClient.DefaultProxy = proxy; }

@@ -84,6 +84,16 @@ public abstract class Play : IDisposable
         return done();
     }
 
+    // A later start of the menu: past the first launch, car 0 owned, the player named.
+    protected static void Garage()
+    {
+        PlayerPrefs.SetInt("first_start_game", 1);
+        PlayerPrefs.SetInt("buy_car_0", 1);
+        PlayerPrefs.SetString("name_pleyer", "Bob");
+        Load("menu");
+        Frames(1);
+    }
+
     protected static void Do(params string[] commands) { foreach (var c in commands) Program.Run(c); }
     protected static void Frames(int n) => Engine.Frames(n);
     protected static void Load(string scene) { Engine.Load(scene); Engine.Frame(); }

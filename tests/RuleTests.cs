@@ -8,19 +8,10 @@ using Xunit;
 
 public class RuleTests : Play
 {
-    static void Menu()
-    {
-        PlayerPrefs.SetInt("first_start_game", 1);
-        PlayerPrefs.SetInt("buy_car_0", 1);
-        PlayerPrefs.SetString("name_pleyer", "Bob");
-        Load("menu");
-        Frames(1);
-    }
-
     [Fact]
     public void Mode_goals_follow_the_win_counts_up_to_their_caps()
     {
-        Menu();
+        Garage();
         var cases = new (int group, int option, int mode, int wins, int goal)[]
         {
             (0, 0, 0, 0, 5), (0, 0, 0, 23, 9), (0, 0, 0, 50, 10),
@@ -46,7 +37,7 @@ public class RuleTests : Play
     {
         foreach (var (slot, level) in new[] { (0, 3), (1, 3), (2, 1), (3, 2), (6, 1), (7, 1) })
             PlayerPrefs.SetInt("car_up_0_" + slot, level);
-        Menu();
+        Garage();
         Do("click menu_button 0", "frames 1", "click select_mode 99");
         Assert.Equal(234, PlayerPrefs.GetInt("car_max_speed"));
         Assert.Equal(3450, PlayerPrefs.GetInt("car_acceleration"));

@@ -75,7 +75,6 @@ namespace UnityEngine
             foreach (var c in components) if (!c.destroyed && c is T t) return t;
             return default;
         }
-        internal Component[] GetComponents() => components.ToArray();
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var l = new List<T>();
@@ -87,11 +86,6 @@ namespace UnityEngine
             return l.ToArray();
         }
         public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in components) if (!c.destroyed && c is T t) l.Add(t); return l.ToArray(); }
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            return null;
-        }
     }
 
     public class Component : Object
@@ -102,7 +96,6 @@ namespace UnityEngine
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
 
         // Calls the method of that name on every script of this object, converting the value to its parameter.
         public void SendMessage(string methodName, object value)

@@ -42,7 +42,6 @@ namespace UnityEngine
         public Transform transform;
         public Vector3 relativeVelocity;
         public ContactPoint[] contacts;
-        public GameObject gameObject => transform.gameObject;
     }
 
     public struct RaycastHit
@@ -132,7 +131,7 @@ namespace UnityEngine
                 relativeVelocity = relative,
                 contacts = contacts
             };
-            foreach (var c in target.GetComponents()) if (c is MonoBehaviour m && m.awoken) Engine.CallWith(m, "OnCollisionEnter", col);
+            foreach (var m in target.GetComponents<MonoBehaviour>()) if (m.awoken) Engine.CallWith(m, "OnCollisionEnter", col);
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) =>
