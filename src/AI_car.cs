@@ -461,7 +461,7 @@ public class AI_car : MonoBehaviour
             timer_resp -= Time.deltaTime;
             if (timer_resp <= 0)
             {
-                my_transform.LookAt(point_target[id_target_race]);
+                my_transform.LookAt(point_target[id_target]);
                 my_transform.eulerAngles = new Vector3(my_transform.eulerAngles.x, my_transform.eulerAngles.y, my_transform.eulerAngles.x);
                 timer_resp = 3;
             }

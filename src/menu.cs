@@ -136,7 +136,6 @@ void Start ()
         buy_item_b = false;
         select_weapon_b = true;
         panel_options.SetActive(false);
-        load_Values_options();
         // Runs on the first launch only. It writes the defaults, marks car 0 as owned so a car is
         // always usable, and sets the flag so this block does not run again.
         if (PlayerPrefs.GetInt("first_start_game") == 0)
@@ -161,6 +160,7 @@ void Start ()
                 }
             }
         }
+        load_Values_options();
         volume = PlayerPrefs.GetFloat("volume");
         id_car_select = PlayerPrefs.GetInt("id_car_select");
         buy_car_load = PlayerPrefs.GetInt("buy_car_" + id_car_select);
@@ -864,8 +864,9 @@ public void save_name_player()
                     player_money -= price_item;
                     PlayerPrefs.SetInt("player_money", player_money);
                     panel_buy.SetActive(false);
-                    // After payment the previewed color stays on the material, and clearing
-                    // id_buy_color stops close from undoing it.
+                    // After payment the previewed color stays on the material and becomes the
+                    // color that a later cancel or close goes back to.
+                    car_color_temp = menu_car_setting.material_car_body.color;
                     id_buy_color = 99;
                     buy_item_b = true;
                     play_sound(sound_paint);

@@ -179,7 +179,7 @@ public class mode_game : MonoBehaviour
         if (ModeGameSetting == ModeGame.WRECKING_MATCH_wrecks_in_advansed)
         {
             Text_point_number.color = Color.green;
-            Text_point_number.text = "+0" + "/" + 2;
+            Text_point_number.text = "+0" + "/" + game_goal;
         }
 
         if (ModeGameSetting == ModeGame.STRUNT_SHOW_timer_cnountdown)
@@ -466,7 +466,10 @@ public class mode_game : MonoBehaviour
                                 }
                                 weaponry_scr[i].Car_HP = 0;
 
-                                handed_bomb_info[i] = 0;
+                                for (int r = 0; r < player_info.Length; r++)
+                                {
+                                    if (player_info[r].id_car == weaponry_scr[i].id_car) handed_bomb_info[r] = 0;
+                                }
                                 weaponry_scr[i].bomb = false;
                                 break;
                             }
@@ -490,8 +493,8 @@ public class mode_game : MonoBehaviour
                         if (!weaponry_scr[i].AI_car)
                         {
                             // id_player_sortie counts down as cars are eliminated, so the place is
-                            // worked out from how many have already gone out.
-                            number_player = id_player_sortie + 2;
+                            // the number of cars still running.
+                            number_player = id_player_sortie + 1;
                             finish = true;
                             WRECKING_MATCH();
                         }
@@ -657,11 +660,12 @@ public class mode_game : MonoBehaviour
                                 weaponry_scr[b].Car_HP = 0;
                                 Text_point_number.text = id_player_sortie + "/5";
                                 id_player_sortie--;
-                                // When the count reaches 0, four cars are out and the player is
-                                // placed first.
-                                if (id_player_sortie <= 0)
+                                // A knocked-out player takes the place after the cars still
+                                // running. When the count reaches 0, four cars are out and the
+                                // survivor is placed first.
+                                if (id_player_sortie <= 0 || !weaponry_scr[b].AI_car)
                                 {
-                                    number_player = id_player_sortie + 1;
+                                    number_player = id_player_sortie + (weaponry_scr[b].AI_car ? 1 : 2);
                                     finish = true;
                                     WRECKING_MATCH();
                                 }
@@ -1074,10 +1078,11 @@ public class mode_game : MonoBehaviour
             Text_point_number.text = score_player + "/" + game_goal * 4;
             if (!finish)
             {
+                number_player = 0;
                 for (int i = 0; i < player_info.Length; i++)
                 {
-                    // number_player is never reset here, so it counts cars at or past the lap goal
-                    // across the scanned sorted rows until the player's own row is reached.
+                    // Counts the cars at or past the lap goal in the sorted rows until the
+                    // player's own row is reached.
                     if (player_info[i].points >= game_goal * 4)
                     {
                         number_player++;

@@ -53,9 +53,9 @@ public class radar : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The coroutine restarts on every enable, so re-enabling the radar builds a new set of arrows.
+	/// The arrows are built on the first enable; later enables reuse them.
 	/// </summary>
-	public void  OnEnable (){StartCoroutine("target_ident");}
+	public void  OnEnable (){if (target == null) StartCoroutine("target_ident");}
 
 	IEnumerator target_ident()
 	{

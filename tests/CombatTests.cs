@@ -104,6 +104,17 @@ public class CombatTests : Play
         Do("frames 1800");
         Assert.All(Mode.player_info.Where(p => p.id_car != Id(0)), p => Assert.True(p.points >= 1));
 
+        // A rival stuck in a race turns to the waypoint it is heading for.
+        Race("track_3", 8);
+        Go();
+        var points = Ui.point_track_trick.transform;
+        Car(1).GetComponent<RCCCarControllerV2>().maxspeed = 0;
+        for (int k = 0; k < 6; k++) { Car(1).transform.position = points.GetChild(k).position; Do("frames 2"); }
+        Car(1).transform.rotation = Quaternion.LookRotation(Car(1).transform.position - points.GetChild(6).position);
+        Do("frames 1260");
+        var heading = Quaternion.LookRotation(points.GetChild(6).position - Car(1).transform.position).eulerAngles.y;
+        Assert.InRange(Turn(Car(1).transform.eulerAngles.y, heading), -1, 1);
+
         Race("track_1", 5);
         Go();
         var first = Enumerable.Range(0, 5).First(i => Arms(i).bomb);
@@ -128,6 +139,8 @@ public class CombatTests : Play
         var onCar4 = arrows.Single(a => a.transform.position.x == Car(4).transform.position.x && a.transform.position.z == Car(4).transform.position.z);
         Assert.Equal(hidden, onCar4.layer);
         Assert.Single(borders, b => b.layer == radarLayer);
+        Do("click paused_button 0", "click paused_button 0", "frames 62");
+        Assert.Equal(5, Named("arrow(Clone)").Length);
         Rocket(1, 200);
         Do("frames 2");
         Assert.Equal(hidden, onCar1.layer);

@@ -28,7 +28,9 @@ public class MenuTests : Play
         Assert.Equal(0.25f, PlayerPrefs.GetFloat("camera_setting_height"));
         Assert.Equal(1, PlayerPrefs.GetInt("language"));
         Assert.True(Shows("text_InputField_name_player: Введите имя"));
-        Assert.Equal("Играть", Localization.text_menu_button[0]);
+        Assert.True(Shows("text_button_pred_menu0: Играть"));
+        Assert.Equal(1f, AudioListener.volume);
+        Assert.Equal(2, QualitySettings.level);
         Assert.True(M.Panel_enter_name_player.activeSelf);
         // RateUs stores 2 and this same launch already counts one down.
         Assert.Equal(1, PlayerPrefs.GetInt("RateUs"));
@@ -183,7 +185,8 @@ public class MenuTests : Play
         Assert.Equal(old, body.color);
         Do("click color_car 4", "frames 1", "click color_car 0");
         Assert.Equal(old, body.color);
-        Do("click color_car 0", "click color_car 3", "frames 1", "click button_buy 0", "click color_car 0");
+        Do("click color_car 0", "click color_car 3", "frames 1", "click button_buy 0");
+        Do("click color_car 4", "frames 1", "click button_buy 1", "click color_car 0");
         Assert.Equal(500, PlayerPrefs.GetInt("player_money"));
         Assert.Equal(M.car_color_material[2], body.color);
     }

@@ -64,17 +64,17 @@ public class ModeTests : Play
     [Fact]
     public void R10_wrecks_in_advance_counts_the_lead_over_the_best_rival_both_ways()
     {
-        Race("track_1", 2, goal: 2);
+        Race("track_1", 2, goal: 3);
         Go();
         HoldAll();
+        Assert.True(Shows("Text_point_number: +0/3"));
         Rocket(1, 150);
         Do("frames 2");
-        Assert.True(Shows("Text_point_number: +1/2"));
+        Assert.True(Shows("Text_point_number: +1/3"));
         Assert.Equal(Color.green, Ui.Text_point_number.color);
-        Rocket(2, 150);
-        Do("frames 2");
+        for (int i = 2; i < 4; i++) { Rocket(i, 150); Do("frames 2"); }
         Assert.Equal(1, Place);
-        Assert.Equal(300 * 10 + 2 * 100 + 5000, Money);
+        Assert.Equal(450 * 10 + 3 * 100 + 5000, Money);
         Assert.Equal(1, PlayerPrefs.GetInt("mode_game_win_2"));
 
         Race("track_1", 2, goal: 2);
@@ -169,6 +169,15 @@ public class ModeTests : Play
         Assert.Equal(5000, Money);
         Assert.Equal(1, PlayerPrefs.GetInt("mode_game_win_8"));
         Assert.True(Until(() => Finished, 5));
+
+        Race("track_3", 8, goal: 1);
+        Go();
+        HoldAll();
+        Lap(1);
+        Lap(2);
+        Lap(0);
+        Assert.Equal(3, Place);
+        Assert.Equal(Damage * 5 + 2 * 1250, Money);
     }
 
     static void Lap(int slot)
@@ -198,6 +207,27 @@ public class ModeTests : Play
         Assert.Equal(Damage * 5, Money);
         Assert.Equal(0, Rating);
         Assert.All(Enumerable.Range(1, 4), i => Assert.True(Arms(i).Car_HP > 0));
+
+        // Wrecked by a rival with all five running: fifth.
+        Race("track_3", 9);
+        Go();
+        HoldAll();
+        Player.transform.SendMessage("ApplyDamage", 150f);
+        Arms(0).id_car_clash = Id(1);
+        Assert.True(Until(() => Finished, 5));
+        Assert.Equal(5, Place);
+        Assert.Equal(Damage * 5, Money);
+
+        // Knocked out second at the last knock-out: no win.
+        Race("track_3", 9);
+        Go();
+        HoldAll();
+        foreach (var slot in new[] { 1, 2, 3, 0, 1, 2, 0, 1, 0, 1 }) Lap(slot);
+        Assert.True(Shows("Text_point_number: 1/5"));
+        Assert.True(Until(() => Finished, 5));
+        Assert.Equal(2, Place);
+        Assert.Equal(15, Rating);
+        Assert.Equal(0, PlayerPrefs.GetInt("mode_game_win_9"));
     }
 
     [Fact]

@@ -84,10 +84,13 @@ public class RuleTests : Play
     }
 
     [Fact]
-    public void The_bomb_passes_on_contact_pays_the_giver_and_cannot_bounce_straight_back()
+    public void The_bomb_passes_on_contact_pays_the_giver_cannot_bounce_straight_back_and_its_blast_takes_the_carriers_share()
     {
         Race("track_1", 5);
         Go();
+        // Rivals one point up on the board, so no board row is the car's slot.
+        for (int i = 1; i < 5; i++) Mode.add_crash_point(Id(i), 1);
+        int Row(int slot) => Mode.player_info.ToList().FindIndex(p => p.id_car == Id(slot));
         int carrier = Enumerable.Range(0, 5).First(i => Arms(i).bomb);
         int taker = carrier == 1 ? 2 : 1;
         HoldAll();
@@ -104,12 +107,18 @@ public class RuleTests : Play
         Assert.False(Arms(carrier).bomb);
         Assert.Same(Car(taker).transform, Arms(taker).bomb_obj.transform.parent);
         Assert.Equal(taker != 0, Arms(taker).bomb_obj.transform.GetChild(0).gameObject.activeSelf);
-        var row = Mode.player_info.ToList().FindIndex(p => p.id_car == Id(carrier));
-        Assert.Equal(1, Mode.handed_bomb_info[row]);
+        Assert.Equal(1, Mode.handed_bomb_info[Row(carrier)]);
         Assert.Equal(1, Mode.handed_bomb_info.Sum());
         Do("frames 40");
         Ram(carrier, taker);
         Assert.True(Arms(taker).bomb);
+        Do("frames 50");
+        Ram(carrier, taker);
+        Assert.True(Arms(carrier).bomb);
+        Assert.True(Until(() => Arms(carrier).Car_HP <= 0, 45));
+        Assert.Equal(0, Mode.handed_bomb_info[Row(carrier)]);
+        // The taker keeps its pass and gets 2 for handing on the bomb that blew.
+        Assert.Equal(3, Mode.handed_bomb_info[Row(taker)]);
     }
 
     [Fact]
