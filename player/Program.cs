@@ -28,8 +28,8 @@ public static class Program
         {
             case "frames": Engine.Frames(int.Parse(w[1])); Show(); break;
             case "click": Click(w[1], w.Length > 2 ? new object[] { int.Parse(w[2]) } : new object[0]); break;
-            case "pointer": Pointer(w[1], Find(w[2])); break;
-            case "set": Set(Find(w[1]), line.Substring(line.IndexOf(w[1]) + w[1].Length).Trim()); break;
+            case "pointer": if (Find(w[2]) is GameObject target) Pointer(w[1], target); break;
+            case "set": if (Find(w[1]) is GameObject field) Set(field, line.Substring(line.IndexOf(w[1]) + w[1].Length).Trim()); break;
             case "touch":
                 Input.touches = new[] { new Touch { position = new Vector2(F(w[1]), F(w[2])), deltaPosition = new Vector2(F(w[3]), F(w[4])), phase = TouchPhase.Moved } };
                 break;
@@ -43,7 +43,8 @@ public static class Program
     static GameObject Find(string name)
     {
         foreach (var go in Engine.Objects) if (go.name == name) return go;
-        throw new ArgumentException("no active object " + name);
+        Console.WriteLine("no object " + name);
+        return null;
     }
 
     // A UI button: calls the public method of the active component that has it.
@@ -61,14 +62,15 @@ public static class Program
         Console.WriteLine("no button " + method);
     }
 
-    // The event system: a pointer event to the object's handlers.
+    // The event system: a finger put on the object (down: enter, then down) or lifted from it (up: up,
+    // then exit), or sliding on or off it (enter, exit).
     static void Pointer(string kind, GameObject go)
     {
         var data = new PointerEventData();
-        if (kind == "enter") foreach (var h in go.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
-        if (kind == "exit") foreach (var h in go.GetComponents<IPointerExitHandler>()) h.OnPointerExit(data);
+        if (kind == "enter" || kind == "down") foreach (var h in go.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(data);
         if (kind == "down") foreach (var h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(data);
         if (kind == "up") foreach (var h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(data);
+        if (kind == "exit" || kind == "up") foreach (var h in go.GetComponents<IPointerExitHandler>()) h.OnPointerExit(data);
     }
 
     // The user edits a field, slider, toggle or dropdown.

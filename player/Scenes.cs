@@ -78,6 +78,10 @@ public static class Scenes
         return cam;
     }
 
+    // Car N's body material: one asset, painted in the garage and driven in the race.
+    static readonly Material[] bodies = new Material[5];
+    static Material Body(int i) => bodies[i] ?? (bodies[i] = new Material { name = "body_car_" + i, color = Color.red });
+
     // Shop cars: price (rating points), armor, top speed, acceleration.
     static readonly int[,] cars = { { 0, 10, 180, 3000 }, { 150, 15, 200, 3800 }, { 400, 20, 230, 4600 }, { 900, 30, 260, 5400 }, { 2000, 40, 300, 6000 } };
 
@@ -99,7 +103,7 @@ public static class Scenes
             s.price_car = cars[i, 0]; s.armor = cars[i, 1]; s.max_speed = cars[i, 2]; s.acceleration = cars[i, 3];
             s.gun_rocket = Go("gun_rocket", car, false);
             s.mini_gun = Go("mini_gun", car, false);
-            s.material_car_body = new Material { name = "body_car_" + i, color = Color.red };
+            s.material_car_body = Body(i);
             m.car_player[i] = car;
         }
         m.car_color_material = new[] { Color.white, Color.red, Color.green, new Color(0, 0, 1), Color.yellow, Color.gray, new Color(0, 0, 0), new Color(1, 0.5f, 0) };
@@ -222,6 +226,11 @@ public static class Scenes
                 Go("point" + k, ui.point_track_trick, position: at);
                 if (number == 3 && k % 2 == 0) Go("chek" + k / 2, ui.ChekPoint, position: at);
             }
+        // Humps to jump from on the trick track: static spheres mostly under the floor push a car up
+        // and off. One straight ahead of the player's spawn, a larger one further on.
+        if (number == 2)
+            foreach (var (at, radius) in new[] { (new Vector3(138, -17.5f, 60), 20f), (new Vector3(138, -35f, 260), 40f), (new Vector3(138, -17.5f, 345), 20f) })
+                Go("hump", position: at).AddComponent<SphereCollider>().radius = radius;
         ui.car_player_all = new GameObject[5];
         for (int i = 0; i < 5; i++) ui.car_player_all[i] = Car(i);
 
@@ -250,14 +259,14 @@ public static class Scenes
         Many<Text>("damage", 5, ui.obj_DAMAGE);
         foreach (var n in new[] { "Text_points", "text_reward_rating", "text_reward_money", "text_PLACE", "text_PLAYER", "text_attainment", "text_finish_damage", "text_player_number_finish", "Text_finish_continue" })
             typeof(UI_elements).GetField(n).SetValue(ui, Ui<Text>(n, ui.finish_info));
+        ui.button_paused = Go("button_paused", ui.panel_paused, false);
         foreach (var n in new[] { "Text_info_paused_panel", "Text_info_condition_game", "Text_goal_game", "Text_button_continue", "Text_button_options", "Text_button_quit" })
-            typeof(UI_elements).GetField(n).SetValue(ui, Ui<Text>(n, ui.panel_paused));
+            typeof(UI_elements).GetField(n).SetValue(ui, Ui<Text>(n, n.StartsWith("Text_button") ? ui.button_paused : ui.panel_paused));
         ui.paused_setting = Go("paused_setting", ui.panel_paused, false);
         foreach (var n in new[] { "Text_camera_setting", "Text_camera_setting_dist", "Text_camera_setting_height", "Text_finish_setting_default" })
             typeof(UI_elements).GetField(n).SetValue(ui, Ui<Text>(n, ui.paused_setting));
         ui.Slider_dist = Ui<Slider>("Slider_dist", ui.paused_setting);
         ui.Slider_height = Ui<Slider>("Slider_height", ui.paused_setting);
-        ui.button_paused = Go("button_paused", ui.panel_paused);
 
         ui.panel_info = Go("panel_info");
         ui.Text_point_number = Ui<Text>("Text_point_number", Go("point_number", ui.panel_info, false));
@@ -332,7 +341,7 @@ public static class Scenes
         w.Smoke = Go("Smoke", car, false);
         w.point_bomb = Go("point_bomb", car, position: new Vector3(0, 2, 0));
         var body = Go("body", car).AddComponent<MeshRenderer>();
-        body.materials = new[] { new Material { name = "body_car_" + id } };
+        body.materials = new[] { Body(id) };
         w.car_body_renderer = body;
 
         var bar = Go("hp_bar", car, position: new Vector3(0, 3, 0));

@@ -99,15 +99,18 @@ public class CombatTests : Play
         Do("frames 1230");
         Assert.InRange(Vector3.Distance(Ui.point_spawn_car.transform.GetChild(1).position, Car(1).transform.position), 0, 0.01f);
 
+        // Every rival makes its three laps within four minutes.
         Race("track_3", 8, goal: 3);
         Go();
-        Do("frames 1800");
-        Assert.All(Mode.player_info.Where(p => p.id_car != Id(0)), p => Assert.True(p.points >= 1));
+        Do("frames 14400");
+        Assert.All(Mode.player_info.Where(p => p.id_car != Id(0)), p => Assert.True(p.points >= 12));
 
         // A rival stuck in a race turns to the waypoint it is heading for.
         Race("track_3", 8);
         Go();
         var points = Ui.point_track_trick.transform;
+        HoldAll();
+        Car(1).GetComponent<RCCCarControllerV2>().canControl = true;
         Car(1).GetComponent<RCCCarControllerV2>().maxspeed = 0;
         for (int k = 0; k < 6; k++) { Car(1).transform.position = points.GetChild(k).position; Do("frames 2"); }
         Car(1).transform.rotation = Quaternion.LookRotation(Car(1).transform.position - points.GetChild(6).position);

@@ -189,6 +189,9 @@ public class MenuTests : Play
         Do("click color_car 4", "frames 1", "click button_buy 1", "click color_car 0");
         Assert.Equal(500, PlayerPrefs.GetInt("player_money"));
         Assert.Equal(M.car_color_material[2], body.color);
+        var paint = M.car_color_material[2];
+        Do("click select_mode 0", "click select_mode_setting 0", "click start_race", "frames 2");
+        Assert.Equal(paint, Player.GetComponent<weaponry>().car_body_renderer.materials[0].color);
     }
 
     [Fact]
@@ -262,6 +265,8 @@ public class MenuTests : Play
         Garage();
         var rate = Find<RateUs>();
         Assert.True(rate.PanelRateUs.activeSelf);
+        Do("frames 60");
+        Assert.True(Shows("Image_star_fill: fill 1.00"));
         Do("click button_rate 2", "frames 60");
         Assert.Equal(0.6f, rate.Image_star_fill.fillAmount, 3);
         Do("click button_rate_ok 1");

@@ -110,24 +110,19 @@ public class ModeTests : Play
         Assert.Equal(0, PlayerPrefs.GetInt("mode_game_win_3"));
     }
 
-    static void Jump()
-    {
-        var body = Player.GetComponent<Rigidbody>();
-        body.velocity = Player.transform.forward * 25 + Vector3.up * 10;
-    }
-
     [Fact]
     public void R12_stunt_target_ends_when_the_players_banked_tricks_reach_the_goal()
     {
-        Race("track_2", 4, goal: 100);
+        Race("track_2", 4, goal: 20);
         Go();
-        Assert.True(Shows("Text_point_number: 0/100"));
-        Jump();
-        Assert.True(Until(() => Finished, 8));
+        Assert.True(Shows("Text_point_number: 0/20"));
+        HoldAll();
+        Do("pointer down gas");
+        Assert.True(Until(() => Finished, 15));
         int banked = Row(0).points;
-        Assert.True(banked >= 100);
+        Assert.True(banked >= 20);
         Assert.Equal(1, Place);
-        Assert.Equal(banked, Money);
+        Assert.Equal(banked + Damage, Money);
         Assert.Equal(1, PlayerPrefs.GetInt("mode_game_win_4"));
     }
 
@@ -236,28 +231,35 @@ public class ModeTests : Play
         Race("track_2", 3);
         Go();
         var tricks = Player.GetComponent<Show_tricks>();
-        Jump();
-        Do("frames 10");
-        Assert.True(Until(() => !Player.GetComponent<RCCCarControllerV2>().ground, 3));
-        Do("frames 30");
-        Assert.Matches(@"^JUMP\(\d+m\) \+ CLEAN LANDING\([\d.]+\)$", Ui.Text_tricks_info.text);
+        bool Air() => Player.GetComponent<RCCCarControllerV2>().ground;
+        HoldAll();
+        // Straight on with gas over the three humps ahead.
+        Do("pointer down gas");
+        Assert.True(Until(Air, 15));
+        Assert.True(Until(() => !Air(), 5));
+        Assert.Matches(@"^JUMP\(\d+m\)$", Ui.Text_tricks_info.text);
         Assert.True(Ui.Text_tricks_numbers.gameObject.activeSelf);
-        Jump();
-        Do("frames 60");
-        Assert.Equal(2, tricks.factor);
+        int first = (int)tricks.point_tricks_temp;
+        Assert.True(Until(() => Row(0).points > 0, 4));
+        Assert.Equal(first, Row(0).points);
+        Assert.True(Shows("Text_point_number: " + first));
+        Assert.False(Ui.Text_tricks_numbers.gameObject.activeSelf);
+
+        Assert.True(Until(Air, 20));
+        Do("frames 30");
         Player.transform.rotation = Player.transform.rotation * Quaternion.Euler(0, 0, 90);
         Do("frames 2");
         Player.transform.rotation = Player.transform.rotation * Quaternion.Euler(0, 0, -90);
-        Assert.True(Until(() => !Player.GetComponent<RCCCarControllerV2>().ground, 3));
-        Do("frames 30");
-        Assert.Contains("FLIP(1X)", Ui.Text_tricks_info.text);
-        float before = tricks.point_tricks_temp;
+        Assert.True(Until(() => !Air(), 5));
+        Assert.Matches(@"^JUMP\(\d+m\) \+ CLEAN LANDING\([\d.]+\) \+ FLIP\(1X\)$", Ui.Text_tricks_info.text);
+        Assert.True(Until(Air, 3));
+        Assert.Equal(2, tricks.factor);
+        Assert.True(Until(() => !Air(), 5));
         Assert.Contains("COMBO(2X)", Ui.Text_tricks_info.text);
         Assert.EndsWith("(2X)", Ui.Text_tricks_numbers.text);
-        Assert.True(Until(() => Row(0).points > 0, 4));
-        Assert.Equal((int)(before * 2), Row(0).points);
-        Assert.True(Shows("Text_point_number: " + (int)(before * 2)));
-        Assert.False(Ui.Text_tricks_numbers.gameObject.activeSelf);
+        float before = tricks.point_tricks_temp;
+        Assert.True(Until(() => Row(0).points > first, 4));
+        Assert.Equal(first + (int)(before * 2), Row(0).points);
     }
 
     [Fact]

@@ -77,18 +77,19 @@ public class RaceTests : Play
         var car = Player.transform;
         var rcc = Player.GetComponent<RCCCarControllerV2>();
         Vector3 start = car.position;
-        Do("pointer enter gas", "frames 120");
+        Do("pointer down gas", "set no_field 1", "frames 120");
+        Assert.Contains("no object no_field", output.ToString());
         Assert.True(rcc.speed > 20);
         Assert.True(car.InverseTransformPoint(start).z < -5);
-        Do("pointer enter right", "frames 30");
+        Do("pointer down right", "frames 30");
         float yaw = car.eulerAngles.y;
         Assert.InRange(Turn(0, yaw), 5, 60);
-        Do("pointer exit right", "pointer exit gas", "pointer enter brake", "frames 90");
+        Do("pointer up right", "pointer up gas", "pointer down brake", "frames 90");
         Assert.True(rcc.speed < 1);
 
         Race("track_2", 3, control: 1);
         Go();
-        Do("pointer enter steering_wheel", "touch 150 300 0 0", "pointer enter gas", "frames 60");
+        Do("pointer down steering_wheel", "touch 150 300 0 0", "pointer down gas", "frames 60");
         Assert.InRange(Ui.steerInput, -0.5f, -0.3f);
         Assert.InRange(Turn(0, Player.transform.eulerAngles.y), -60, -2);
 
@@ -104,8 +105,10 @@ public class RaceTests : Play
     public void R4_pause_menu_pauses_sets_the_camera_and_quits_to_car_choice()
     {
         Race("track_1", 0);
+        Assert.False(Shows("Text_button_continue: Continue"));
         Go();
         Do("click paused_button 0");
+        Assert.True(Shows("Text_button_continue: Continue"));
         Assert.Equal(0, Time.timeScale);
         Assert.True(Ui.panel_paused.activeSelf);
         Assert.False(Ui.radar.activeSelf);

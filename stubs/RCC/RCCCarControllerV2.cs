@@ -64,6 +64,8 @@ public class RCCCarControllerV2 : MonoBehaviour
         else if (gas < 0 && v * 3.6f > -maxspeed / 4f) v += gas * accel * dt;
         else if (gas == 0) v = Mathf.MoveTowards(v, 0, 4f * dt);
         if (brake > 0 && v > 0) v = Mathf.Max(0, v - brake * accel * 2f * dt);
+        // The tyres scrub speed in a turn, the more the harder it is.
+        v -= v * Mathf.Abs(steer) * 0.5f * dt;
         float grip = Mathf.Clamp01(Mathf.Abs(v) / 5f) * (v < 0 ? -1 : 1);
         transform.rotation = transform.rotation * Quaternion.Euler(0, steer * steerAngle * grip * dt, 0);
         rig.velocity = transform.forward * v + Vector3.up * rig.velocity.y;

@@ -11,7 +11,12 @@ namespace UnityEngine.UI
         public void CrossFadeAlpha(float target, float duration, bool ignoreTimeScale) => alpha = target;
     }
     public class Text : Graphic { public string text = ""; }
-    public class Image : Graphic { public float fillAmount = 1f; public Sprite sprite; }
+    public class Image : Graphic
+    {
+        float fill = 1f;
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
+        public Sprite sprite;
+    }
     public class Slider : Behaviour { public float value; }
     public class Toggle : Behaviour { public bool isOn; }
     public class Dropdown : Behaviour { public int value; }
