@@ -227,7 +227,8 @@ public static class Scenes
                 if (number == 3 && k % 2 == 0) Go("chek" + k / 2, ui.ChekPoint, position: at);
             }
         // Humps to jump from on the trick track: static spheres mostly under the floor push a car up
-        // and off. One straight ahead of the player's spawn, a larger one further on.
+        // and off. In a line straight ahead of the player's spawn: a small one, a large one for a
+        // long jump with a landing bonus, and a small one just after it for a combo.
         if (number == 2)
             foreach (var (at, radius) in new[] { (new Vector3(138, -17.5f, 60), 20f), (new Vector3(138, -35f, 260), 40f), (new Vector3(138, -17.5f, 345), 20f) })
                 Go("hump", position: at).AddComponent<SphereCollider>().radius = radius;
