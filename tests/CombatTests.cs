@@ -99,9 +99,10 @@ public class CombatTests : Play
         Do("frames 1230");
         Assert.InRange(Vector3.Distance(Ui.point_spawn_car.transform.GetChild(1).position, Car(1).transform.position), 0, 0.01f);
 
-        // Every rival makes its three laps within four minutes.
+        // Every rival makes its three laps within four minutes; the idle player's car is no obstacle.
         Race("track_3", 8, goal: 3);
         Go();
+        Player.GetComponent<SphereCollider>().enabled = false;
         Do("frames 14400");
         Assert.All(Mode.player_info.Where(p => p.id_car != Id(0)), p => Assert.True(p.points >= 12));
 
