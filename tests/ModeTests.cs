@@ -82,8 +82,7 @@ public class ModeTests : Play
         HoldAll();
         for (int i = 2; i < 4; i++)
         {
-            Car(i).transform.SendMessage("ApplyDamage", 150f);
-            Arms(i).id_car_clash = Id(1);
+            Rocket(i, 150, by: 1);
             Do("frames 2");
         }
         Assert.Equal(Color.red, Ui.Text_point_number.color);
@@ -207,8 +206,7 @@ public class ModeTests : Play
         Race("track_3", 9);
         Go();
         HoldAll();
-        Player.transform.SendMessage("ApplyDamage", 150f);
-        Arms(0).id_car_clash = Id(1);
+        Rocket(0, 150, by: 1);
         Assert.True(Until(() => Finished, 5));
         Assert.Equal(5, Place);
         Assert.Equal(Damage * 5, Money);

@@ -71,11 +71,11 @@ public abstract class Play : IDisposable
         for (int i = 1; i < 5; i++) Hold(i, new Vector3(60 * i - 150, 0, 60));
     }
 
-    // What a rocket of the player's does to a car it hits.
-    protected static void Rocket(int slot, float damage)
+    // What a rocket of the player's (or of the car in slot by) does to a car it hits.
+    protected static void Rocket(int slot, float damage, int by = 0)
     {
         Car(slot).transform.SendMessage("ApplyDamage", damage);
-        Arms(slot).id_car_clash = Id(0);
+        Arms(slot).id_car_clash = Id(by);
     }
 
     protected static bool Until(System.Func<bool> done, int seconds)

@@ -157,8 +157,7 @@ public class RuleTests : Play
         Do("frames 2");
         foreach (var slot in new[] { 3, 4 })
         {
-            Car(slot).transform.SendMessage("ApplyDamage", 150f);
-            Arms(slot).id_car_clash = Id(1);
+            Rocket(slot, 150, by: 1);
             Do("frames 2");
         }
         Assert.Equal("Place № 2", Ui.text_player_number_finish.text);
