@@ -660,10 +660,10 @@ public class mode_game : MonoBehaviour
                                 weaponry_scr[b].Car_HP = 0;
                                 Text_point_number.text = id_player_sortie + "/5";
                                 id_player_sortie--;
-                                // A knocked-out player takes the place after the cars still
-                                // running. When the count reaches 0, four cars are out and the
-                                // survivor is placed first.
-                                if (id_player_sortie <= 0 || !weaponry_scr[b].AI_car)
+                                // In the knock-out race a knocked-out player takes the place
+                                // after the cars still running. When the count reaches 0, four
+                                // cars are out and the survivor is placed first.
+                                if (id_player_sortie <= 0 || (mode_game_id == 9 && !weaponry_scr[b].AI_car))
                                 {
                                     number_player = id_player_sortie + (weaponry_scr[b].AI_car ? 1 : 2);
                                     finish = true;

@@ -172,6 +172,21 @@ public class ModeTests : Play
         Lap(0);
         Assert.Equal(3, Place);
         Assert.Equal(Damage * 5 + 2 * 1250, Money);
+
+        // Knocked out at the start by the fourth rival's lap: wrecked, back, and races on.
+        Race("track_3", 8, goal: 2);
+        Go();
+        HoldAll();
+        for (int i = 1; i < 5; i++) Lap(i);
+        Assert.True(Arms(0).Car_HP <= 0);
+        Assert.True(Until(() => Arms(0).Car_HP > 0, 10));
+        Assert.False(Finished);
+        Lap(0);
+        Lap(0);
+        Assert.True(Shows("Text_point_number: 8/8"));
+        Assert.True(Until(() => Finished, 5));
+        Assert.Equal(1, Place);
+        Assert.Equal(Damage * 5 + 5000, Money);
     }
 
     static void Lap(int slot)
