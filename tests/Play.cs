@@ -13,11 +13,12 @@ public abstract class Play : IDisposable
     static bool registered;
     readonly TextWriter console = Console.Out;
     protected readonly StringWriter output = new StringWriter();
+    readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
 
     protected Play()
     {
         if (!registered) { Scenes.Register(); registered = true; }
-        PlayerPrefs.Use(Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt"));
+        PlayerPrefs.Use(prefs);
         Time.timeScale = 1;
         Input.touches = new Touch[0];
         Input.acceleration = Vector3.zero;
@@ -28,6 +29,7 @@ public abstract class Play : IDisposable
     public virtual void Dispose()
     {
         Console.SetOut(console);
+        File.Delete(prefs);
         Assert.Empty(Engine.Errors);
     }
 
