@@ -662,8 +662,9 @@ public class mode_game : MonoBehaviour
                                 id_player_sortie--;
                                 // In the knock-out race a knocked-out player takes the place
                                 // after the cars still running. When the count reaches 0, four
-                                // cars are out and the survivor is placed first.
-                                if (id_player_sortie <= 0 || (mode_game_id == 9 && !weaponry_scr[b].AI_car))
+                                // cars are out and the survivor is placed first. The lap race
+                                // only ends on its lap count.
+                                if (mode_game_id == 9 && (id_player_sortie <= 0 || !weaponry_scr[b].AI_car))
                                 {
                                     number_player = id_player_sortie + (weaponry_scr[b].AI_car ? 1 : 2);
                                     finish = true;

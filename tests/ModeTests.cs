@@ -187,6 +187,18 @@ public class ModeTests : Play
         Assert.True(Until(() => Finished, 5));
         Assert.Equal(1, Place);
         Assert.Equal(Damage * 5 + 5000, Money);
+
+        // Four laps, led all the way: the knock-outs of the lap race do not end it.
+        PlayerPrefs.SetInt("mode_game_win_8", 10);
+        Race("track_3", 8, goal: 4);
+        Go();
+        HoldAll();
+        for (int round = 0; round < 4; round++)
+            for (int i = 0; i < 5; i++) Lap(i);
+        Assert.True(Until(() => Finished, 5));
+        Assert.Equal(1, Place);
+        Assert.Equal(Damage * 5 + 5000, Money);
+        Assert.Equal(11, PlayerPrefs.GetInt("mode_game_win_8"));
     }
 
     static void Lap(int slot)
