@@ -25,8 +25,8 @@ public class Rrojectile : MonoBehaviour {
     void Awake () {
         my_audio = GetComponent<AudioSource>();
         Invoke("Destroy", lifeTime);
-        // The ray direction is fixed at launch and is not updated as the rocket turns, so
-        // collisions are tested along the original heading.
+        // The ray direction is taken again each step as the rocket turns, so collisions are
+        // tested along its heading.
         dir = transform.TransformDirection(Vector3.forward);
     }
 
@@ -54,6 +54,7 @@ public class Rrojectile : MonoBehaviour {
 
             #region checking collisions
             RaycastHit hit;
+            dir = transform.TransformDirection(Vector3.forward);
             if (Physics.Raycast(transform.position, dir, out hit, 2f))
             {
                 // Destroy sets dest first, so the rocket stops moving from the next step and

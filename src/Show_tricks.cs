@@ -186,12 +186,12 @@ public class Show_tricks : MonoBehaviour {
         #region of update print
         if ((point_tricks_temp > 1) & timer_reset_factor > 0f)
         {
-                if (_point_tricks != point_tricks_temp) 
+                if (_point_tricks != point_tricks_temp * factor) 
                 {
                     _point_tricks = Mathf.Lerp(_point_tricks, (point_tricks_temp * factor), Time.deltaTime * 5f);
                     // Snaps to the target once within 5, so the counter does not creep forever
                     // under Lerp.
-                    if (Mathf.Abs(_point_tricks - point_tricks_temp) < 5) _point_tricks = point_tricks_temp;
+                    if (Mathf.Abs(_point_tricks - point_tricks_temp * factor) < 5) _point_tricks = point_tricks_temp * factor;
                     _point_tricks = Mathf.Round(_point_tricks);
                 }
                 Text_tricks_numbers.text = (text_tricks + ": " + (_point_tricks)) + (factor > 1 ? "(" + factor + "X)" : string.Empty);

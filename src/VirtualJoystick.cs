@@ -162,7 +162,7 @@ public class VirtualJoystick : MonoBehaviour, IPointerDownHandler, IPointerUpHan
     {
         if (CarControl == TypeCarControl.SteeringWheel)
             rot_wheel = true;
-        if (CarControl <= TypeCarControl.SteeringWheel)
+        else if (CarControl < TypeCarControl.SteeringWheel)
             button_Input = 1;
         else
             click = true;

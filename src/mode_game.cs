@@ -313,8 +313,9 @@ public class mode_game : MonoBehaviour
                 else
                 {
                     // Forces the next frame to load the next minute, because mm then differs from
-                    // mm_temp.
+                    // mm_temp. With no minute left the time is up and the end check runs.
                     mm_temp = 99;
+                    if (timer_hit <= 0) WRECKING_MATCH();
                 }
 
                 // Pads a single-digit second to two digits; 9.5 is the value at which Mathf.Round

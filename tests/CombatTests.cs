@@ -32,6 +32,15 @@ public class CombatTests : Play
         Assert.True(Named("rocket(Clone)")[0].transform.Find("Explosion").gameObject.activeSelf);
         Assert.InRange(Ui.icon_rocket_fill.fillAmount, 0.45f, 0.6f);
 
+        // The rival moves far to the right after the launch: the rocket turns after it and hits.
+        Race("track_1", 0);
+        Go();
+        Target(new Vector3(3, 0, 30));
+        Do("frames 2", "pointer enter fire", "frames 1", "pointer exit fire");
+        Hold(1, new Vector3(45, 0, 28));
+        Do("frames 150");
+        Assert.Equal(90, Arms(1).Car_HP);
+
         PlayerPrefs.SetInt("car_up_0_5", 1);
         PlayerPrefs.SetInt("weapon_select_0", 2);
         Race("track_1", 0);

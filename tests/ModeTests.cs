@@ -102,7 +102,11 @@ public class ModeTests : Play
         Assert.True(Shows("Text_timer_hit: 03:59"));
         Assert.True(Mode.player_info.Count(p => p.points > 0) >= 4);
         Assert.False(Finished);
-        Assert.True(Until(() => Finished, 250));
+        // The finish screen comes a second after the time runs out, not after a later rival score.
+        Do("frames " + 60 * 239);
+        Assert.False(Finished);
+        Do("frames 70");
+        Assert.True(Finished);
         Assert.Equal(Color.red, Ui.Text_timer_hit.color);
         Assert.Equal(5, Place);
         Assert.Equal(Damage, Money);
@@ -281,8 +285,9 @@ public class ModeTests : Play
         Assert.Equal(2, tricks.factor);
         Assert.True(Until(() => !Air(), 5));
         Assert.Contains("COMBO(2X)", Ui.Text_tricks_info.text);
-        Assert.EndsWith("(2X)", Ui.Text_tricks_numbers.text);
         float before = tricks.point_tricks_temp;
+        Do("frames 90");
+        Assert.EndsWith(": " + Mathf.Round(before * 2) + "(2X)", Ui.Text_tricks_numbers.text);
         Assert.True(Until(() => Row(0).points > first, 4));
         Assert.Equal(first + (int)(before * 2), Row(0).points);
     }

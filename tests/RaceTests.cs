@@ -92,6 +92,9 @@ public class RaceTests : Play
         Do("pointer down steering_wheel", "touch 150 300 0 0", "pointer down gas", "frames 60");
         Assert.InRange(Ui.steerInput, -0.5f, -0.3f);
         Assert.InRange(Turn(0, Player.transform.eulerAngles.y), -60, -2);
+        // Under the wheel on the left, lifted, then a new touch under it on the right.
+        Do("touch 150 100 0 0", "frames 1", "pointer up steering_wheel", "pointer down steering_wheel", "touch 350 100 0 0", "frames 1");
+        Assert.Equal(0, Ui.steerInput);
 
         Race("track_2", 3, control: 2);
         Go();
