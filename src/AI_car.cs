@@ -173,6 +173,7 @@ public class AI_car : MonoBehaviour
             timer_select_id_target -= Time.deltaTime;
             RelativeWaypointPosition = transform.InverseTransformPoint(weaponry_scr.target[id_target].position.x, transform.position.y, weaponry_scr.target[id_target].position.z);
 
+            brakeInput = 0f;
             if (Mathf.Abs(steerInput) < 1 && reverce == false)
             {
                 if (RelativeWaypointPosition.z < 0 && car_control.speed > 50)
@@ -203,7 +204,6 @@ public class AI_car : MonoBehaviour
 
                 gasInput = -1f;
             }
-            else { brakeInput = 0f; }
 
             if (weaponry_scr.Weapon != weaponry.TypeWeapon.none)
             {
@@ -231,6 +231,7 @@ public class AI_car : MonoBehaviour
             }
         }
 
+        brakeInput = 0f;
         if (Mathf.Abs(steerInput) < 1 && reverce == false)
         {
             if (RelativeWaypointPosition.z < 0 && car_control.speed > 50)
@@ -272,10 +273,6 @@ public class AI_car : MonoBehaviour
             }
 
             gasInput = -0.8f;
-        }
-        else
-        {
-            brakeInput = 0f;
         }
     }
 
@@ -319,6 +316,7 @@ public class AI_car : MonoBehaviour
             RelativeWaypointPosition = my_transform.InverseTransformPoint(weaponry_scr.target[id_target].position.x, transform.position.y, weaponry_scr.target[id_target].position.z);
             float targetDistance = Vector3.Distance(my_transform.position, weaponry_scr.target[id_target].position);
 
+            brakeInput = 0f;
             if (bomb_car == false && mode_game.timer_hit < 15)
             {
                 if (targetDistance < 50)
@@ -374,7 +372,6 @@ public class AI_car : MonoBehaviour
 
                 gasInput = -1f;
             }
-            else { brakeInput = 0f; }
 
             if (weaponry_scr.Weapon != weaponry.TypeWeapon.none)
             {
@@ -404,6 +401,7 @@ public class AI_car : MonoBehaviour
             }
         }
 
+        brakeInput = 0f;
         if (Mathf.Abs(steerInput) < 1 && reverce == false)
         {
             if (RelativeWaypointPosition.z < 0 && car_control.speed > 50)
@@ -451,10 +449,6 @@ public class AI_car : MonoBehaviour
 
             gasInput = -1f;
         }
-        else
-        {
-            brakeInput = 0f;
-        }
 
         if (timer_resp > 0 && car_control.speed < 20)
         {
@@ -462,7 +456,7 @@ public class AI_car : MonoBehaviour
             if (timer_resp <= 0)
             {
                 my_transform.LookAt(point_target[id_target]);
-                my_transform.eulerAngles = new Vector3(my_transform.eulerAngles.x, my_transform.eulerAngles.y, my_transform.eulerAngles.x);
+                my_transform.eulerAngles = new Vector3(my_transform.eulerAngles.x, my_transform.eulerAngles.y, 0);
                 timer_resp = 3;
             }
         }
@@ -471,7 +465,7 @@ public class AI_car : MonoBehaviour
         if (timer_select_id_target <= 0)
         {
             float dist = Vector3.Distance(my_transform.position, weaponry_scr.target[0].position);
-            int _r = Random.Range(0, target.Length);
+            int _r = Random.Range(0, weaponry_scr.target.Length);
 
             if (weaponry_scr.target[_r].root.GetComponent<weaponry>().Car_HP > 0)
             {
@@ -494,6 +488,7 @@ public class AI_car : MonoBehaviour
         }
         else
         {
+            timer_select_id_target -= Time.deltaTime;
             if (weaponry_scr.Weapon != weaponry.TypeWeapon.none)
             {
                 Vector3 dirToTarget = transform.InverseTransformPoint(weaponry_scr.target[id_target_race].position);

@@ -50,12 +50,12 @@ public class AngarCamera : MonoBehaviour
                 if (touchDeltaPosition.x > 0)
                 {
                     float temp_y = Mathf.Abs(touchDeltaPosition.x);
-                    touchDeltaPosition.x -= Time.deltaTime * 5f;
+                    touchDeltaPosition.x = Mathf.MoveTowards(touchDeltaPosition.x, 0, Time.deltaTime * 5f);
                 }
                 if (touchDeltaPosition.x < 0)
                 {
                     float temp_y = Mathf.Abs(touchDeltaPosition.x);
-                    touchDeltaPosition.x += Time.deltaTime * 5;
+                    touchDeltaPosition.x = Mathf.MoveTowards(touchDeltaPosition.x, 0, Time.deltaTime * 5);
                 }
             }
 

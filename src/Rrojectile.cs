@@ -83,6 +83,7 @@ public class Rrojectile : MonoBehaviour {
     /// </summary>
     void Destroy()
     {
+        if (dest) return;
         dest = true;
         rocket_mesh.SetActive(false);
         trail.SetActive(false);

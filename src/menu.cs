@@ -1120,10 +1120,10 @@ public void save_name_player()
                 Text_level_game_mode.text = Localization.text_game_mode_name[15] + " " + Mathf.Round((win_game/(5 + Mathf.Round(win_game/5) )));
                 if (mode_game == 0)
                 {
-                    // Goal is 5 plus the number of full groups of five wins while that number is
-                    // under 10. Example: 23 wins gives 9. At 50 wins or more the goal is 10.
+                    // Goal is 5 plus the number of full groups of five wins while that is under 10.
+                    // Example: 23 wins gives 9. At 25 wins or more the goal is 10.
                     int c = (int)Mathf.Round((win_game / 5));
-                    if (c < 10)
+                    if (5 + c < 10)
                     {
                         Text_game_goal_info.text = "- " + (5 +c) + " " + Localization.text_game_goal[id_button];
                         PlayerPrefs.SetInt("game_goal", 5 + c);
@@ -1143,10 +1143,10 @@ public void save_name_player()
                 // автомобильный футбол
                 if (mode_game == 2)
                 {
-                   // Goal is 2 plus the number of full groups of five wins while that number is
-                   // under 5, so at most 6. At 25 wins or more the goal is 5.
+                   // Goal is 2 plus the number of full groups of five wins while that is under 5,
+                   // so at most 4. At 15 wins or more the goal is 5.
                    int d = (int)Mathf.Round((win_game / 5));
-                    if (d < 5)
+                    if (2 + d < 5)
                     {
                         Text_game_goal_info.text = "- " + Localization.text_game_goal[mode_game] + " " + (2 + d);
                         PlayerPrefs.SetInt("game_goal", 2 + d);

@@ -168,13 +168,12 @@ public class radar : MonoBehaviour
 		helpTransform.localPosition = radarBG.localPosition;
 
 		radar_camera.GetComponent<Camera>().orthographicSize = radar_size;
+		// posX and posY are clamped before the rect is built, so the radar stays on the screen.
+		if(posX > (1f - ((radarScale * Screen.height) / Screen.width))) {posX =  1f - ((radarScale * Screen.height) / Screen.width);}
+		if(posY > (1f - (radarScale))) {posY = 1f - (radarScale);} 
 		// Viewport width is scaled by height/width so the radar stays square: radarScale 0.2 on
 		// 1920x1080 gives width 0.1125 and height 0.2 of the screen.
 		radar_camera.GetComponent<Camera>().rect = new Rect(posX, posY, radarScale*Screen.height/Screen.width, radarScale);
-		// posX and posY are clamped only after the rect has been built, so the clamped values take
-		// effect only if the rect is set again.
-		if(posX > (1f - ((radarScale * Screen.height) / Screen.width))) {posX =  1f - ((radarScale * Screen.height) / Screen.width);}
-		if(posY > (1f - (radarScale))) {posY = 1f - (radarScale);} 
 	}
 
 }
