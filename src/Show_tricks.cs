@@ -77,6 +77,8 @@ public class Show_tricks : MonoBehaviour {
             Image_polosa_time_trick_fill = UI_elements_scr.Image_polosa_time_trick_fill;
             timer_reset_factor = 0f;
             factor = 1;
+            // As after a landing, so a flip on the first jump counts.
+            factor_coup_temp = 99;
         }
         else Destroy(this);
 

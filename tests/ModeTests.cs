@@ -290,6 +290,18 @@ public class ModeTests : Play
         Assert.EndsWith(": " + Mathf.Round(before * 2) + "(2X)", Ui.Text_tricks_numbers.text);
         Assert.True(Until(() => Row(0).points > first, 4));
         Assert.Equal(first + (int)(before * 2), Row(0).points);
+
+        // A flip on the first jump of the match counts too.
+        Race("track_2", 3);
+        Go();
+        HoldAll();
+        Do("pointer down gas");
+        Assert.True(Until(Air, 15));
+        Player.transform.rotation = Player.transform.rotation * Quaternion.Euler(0, 0, 90);
+        Do("frames 2");
+        Player.transform.rotation = Player.transform.rotation * Quaternion.Euler(0, 0, -90);
+        Assert.True(Until(() => !Air(), 5));
+        Assert.EndsWith(" + FLIP(1X)", Ui.Text_tricks_info.text);
     }
 
     [Fact]
