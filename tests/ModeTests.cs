@@ -261,6 +261,13 @@ public class ModeTests : Play
         Go();
         var tricks = Player.GetComponent<Show_tricks>();
         bool Air() => Player.GetComponent<RCCCarControllerV2>().ground;
+        // A quarter roll in the air and back, two frames apart.
+        void Flip()
+        {
+            Player.transform.rotation = Player.transform.rotation * Quaternion.Euler(0, 0, 90);
+            Do("frames 2");
+            Player.transform.rotation = Player.transform.rotation * Quaternion.Euler(0, 0, -90);
+        }
         HoldAll();
         // Straight on with gas over the three humps ahead.
         Do("pointer down gas");
@@ -276,9 +283,7 @@ public class ModeTests : Play
 
         Assert.True(Until(Air, 20));
         Do("frames 30");
-        Player.transform.rotation = Player.transform.rotation * Quaternion.Euler(0, 0, 90);
-        Do("frames 2");
-        Player.transform.rotation = Player.transform.rotation * Quaternion.Euler(0, 0, -90);
+        Flip();
         Assert.True(Until(() => !Air(), 5));
         Assert.Matches(@"^JUMP\(\d+m\) \+ CLEAN LANDING\([\d.]+\) \+ FLIP\(1X\)$", Ui.Text_tricks_info.text);
         Assert.True(Until(Air, 3));
@@ -297,9 +302,7 @@ public class ModeTests : Play
         HoldAll();
         Do("pointer down gas");
         Assert.True(Until(Air, 15));
-        Player.transform.rotation = Player.transform.rotation * Quaternion.Euler(0, 0, 90);
-        Do("frames 2");
-        Player.transform.rotation = Player.transform.rotation * Quaternion.Euler(0, 0, -90);
+        Flip();
         Assert.True(Until(() => !Air(), 5));
         Assert.EndsWith(" + FLIP(1X)", Ui.Text_tricks_info.text);
     }
