@@ -66,8 +66,8 @@ public class mode_game : MonoBehaviour
 
 
     /// <summary>
-    /// Five slots: index 0 starts as the human player and 1–4 as bots, but sorting1 reorders them
-    /// by points, so after any score change an index no longer means a fixed car.
+    /// Five slots: index 0 starts as the human player and 1–4 as bots, but sort_by_points reorders
+    /// them by points, so after any score change an index no longer means a fixed car.
     /// </summary>
     public player_info[] player_info = new player_info[5];
     private string[] name_players = new string[5];
@@ -180,12 +180,6 @@ public class mode_game : MonoBehaviour
         {
             Text_point_number.color = Color.green;
             Text_point_number.text = "+0" + "/" + game_goal;
-        }
-
-        if (ModeGameSetting == ModeGame.STRUNT_SHOW_timer_cnountdown)
-        {
-            timer_hit = 300;
-            Text_point_number.text = 0 + "";
         }
 
         if (ModeGameSetting == ModeGame.STRUNT_SHOW_timer_cnountdown)
@@ -475,7 +469,7 @@ public class mode_game : MonoBehaviour
                                 break;
                             }
                         }
-                        base.StartCoroutine(end_round_bomb());
+                        StartCoroutine(end_round_bomb());
                     }
                 }
 
@@ -703,7 +697,7 @@ public class mode_game : MonoBehaviour
     /// </summary>
     private void text_progress_game_info()
     {
-        sorting1();
+        sort_by_points();
 
 
         for (int i = 0; i < Text_point_players.Length; i++)
@@ -742,7 +736,7 @@ public class mode_game : MonoBehaviour
     /// A swap sort into descending points. Ties keep no set order, and name and id are swapped
     /// together so each row stays consistent.
     /// </summary>
-    public void sorting1()
+    public void sort_by_points()
     {
         int temp = 0;
         string temp_string = "";

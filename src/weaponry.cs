@@ -21,7 +21,7 @@ public class weaponry : MonoBehaviour
 
 	public float Car_HP;
 
-	public weaponry.TypeWeapon Weapon;
+	public TypeWeapon Weapon;
 
 	public bool respawn;
 
@@ -203,8 +203,8 @@ public class weaponry : MonoBehaviour
 
 	private void Start()
 	{
-		VehicleDamage_scr = base.GetComponent<VehicleDamage>();
-		car_controller = base.GetComponent<RCCCarControllerV2>();
+		VehicleDamage_scr = GetComponent<VehicleDamage>();
+		car_controller = GetComponent<RCCCarControllerV2>();
 		UI_elements_scr = Camera.main.GetComponent<UI_elements>();
 		mode_game_scr = Camera.main.GetComponent<mode_game>();
 		id_car_select = PlayerPrefs.GetInt("id_car_select");
@@ -212,16 +212,16 @@ public class weaponry : MonoBehaviour
 		mode_game_id = PlayerPrefs.GetInt("mode_game");
 		show_weapon = PlayerPrefs.GetInt("show_weapon");
 		game_complexity = PlayerPrefs.GetInt("game_complexity");
-		car_player_armor = (float)PlayerPrefs.GetInt("car_armor");
+		car_player_armor = PlayerPrefs.GetInt("car_armor");
 		// Respawn is on only in modes 0, 2, 3, 4 and 8.
 		if (mode_game_id == 0 || mode_game_id == 2 || (mode_game_id > 2 && mode_game_id < 5) || mode_game_id == 8)
 		{
 			respawn = true;
 		}
 		car_controller.enabled = true;
-		my_rig = base.GetComponent<Rigidbody>();
-		my_audio = base.GetComponent<AudioSource>();
-		my_transform = base.transform;
+		my_rig = GetComponent<Rigidbody>();
+		my_audio = GetComponent<AudioSource>();
+		my_transform = transform;
 		spawn_pos = my_transform.position;
 		spawn_rot = my_transform.rotation;
 		clip_bullet = UI_elements_scr.clip_bullet;
@@ -243,15 +243,15 @@ public class weaponry : MonoBehaviour
 		number_bullet = PlayerPrefs.GetInt("car_up_" + id_car_select + "_5") * 50;
 		Strength_front = 100f;
 		Strength_back = 100f;
-		text_number_rocket.text = string.Empty + number_rocket;
-		text_number_bullet.text = string.Empty + number_bullet;
+		text_number_rocket.text = "" + number_rocket;
+		text_number_bullet.text = "" + number_bullet;
 		start_car_HP = Car_HP;
 		// Starts at 99 until a collision or bullet hit sets the id of the car that hit this one.
 		// add_crash_point and the player checks use this value.
 		id_car_clash = 99;
-		Sparkles = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Sparkles", typeof(GameObject)), point_spawn_bullet.position, point_spawn_bullet.rotation) as GameObject;
+		Sparkles = Instantiate(Resources.Load("Prefabs/Sparkles", typeof(GameObject)), point_spawn_bullet.position, point_spawn_bullet.rotation) as GameObject;
 		Sparkles.SetActive(false);
-		Sparkles_glass = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Sparkles_glass", typeof(GameObject)), point_spawn_bullet.position, point_spawn_bullet.rotation) as GameObject;
+		Sparkles_glass = Instantiate(Resources.Load("Prefabs/Sparkles_glass", typeof(GameObject)), point_spawn_bullet.position, point_spawn_bullet.rotation) as GameObject;
 		Sparkles_glass.SetActive(false);
 		my_material = car_body_renderer.materials;
 		RIFLE_fire.SetActive(false);
@@ -264,7 +264,7 @@ public class weaponry : MonoBehaviour
 			car_body_temp = new Material(Resources.Load("Materials/body_car_material_AI", typeof(Material)) as Material);
 			my_material[id_material_car_body] = car_body_temp;
 			car_body_renderer.materials = my_material;
-			UnityEngine.Object.Destroy(RIFLE_fire);
+			Destroy(RIFLE_fire);
 		}
 		car_body_dest = UI_elements_scr.car_body_dest;
 		color_start = Color.green;
@@ -272,7 +272,7 @@ public class weaponry : MonoBehaviour
 		Smoke.SetActive(false);
 		if (!AI_car)
 		{
-			UnityEngine.Object.Destroy(base.GetComponent<AI_car>());
+			Destroy(GetComponent<AI_car>());
 			Image_fill_HP.transform.parent.gameObject.SetActive(false);
 			Image_fill_HP = UI_elements_scr.Image_HP_car;
 			color_start = Color.white;
@@ -294,52 +294,51 @@ public class weaponry : MonoBehaviour
 			{
 				Image_fill_HP.transform.parent.gameObject.SetActive(false);
 			}
-			AI_car_scr = base.GetComponent<AI_car>();
+			AI_car_scr = GetComponent<AI_car>();
 		}
 		if (show_weapon == 1)
 		{
-			UnityEngine.Object.Destroy(gun_rocket);
-			UnityEngine.Object.Destroy(gun_bullet);
+			Destroy(gun_rocket);
+			Destroy(gun_bullet);
 		}
-		int num = 0;
 		// Saved choice: 0 none, 1 rocket, 2 bullet.
-		num = PlayerPrefs.GetInt("weapon_select_" + id_car_select);
-		if (num == 0)
+		int weapon_select = PlayerPrefs.GetInt("weapon_select_" + id_car_select);
+		if (weapon_select == 0)
 		{
-			Weapon = weaponry.TypeWeapon.none;
+			Weapon = TypeWeapon.none;
 			UI_elements_scr.Text_no_weapon.gameObject.SetActive(true);
 		}
-		if (num == 1)
+		if (weapon_select == 1)
 		{
-			Weapon = weaponry.TypeWeapon.rocket;
+			Weapon = TypeWeapon.rocket;
 		}
-		if (num == 2)
+		if (weapon_select == 2)
 		{
-			Weapon = weaponry.TypeWeapon.bullet;
+			Weapon = TypeWeapon.bullet;
 		}
 		// Modes 3 and 4 have no weapons at all, whatever was chosen.
-		if (Weapon == weaponry.TypeWeapon.none || mode_game_id == 3 || mode_game_id == 4)
+		if (Weapon == TypeWeapon.none || mode_game_id == 3 || mode_game_id == 4)
 		{
 			icon_rocket_fill.transform.parent.gameObject.SetActive(false);
 			icon_bullet_fill.gameObject.SetActive(false);
 			text_number_rocket.gameObject.SetActive(false);
 			text_number_bullet.gameObject.SetActive(false);
-			UnityEngine.Object.Destroy(gun_rocket);
-			UnityEngine.Object.Destroy(gun_bullet);
+			Destroy(gun_rocket);
+			Destroy(gun_bullet);
 		}
-		if (Weapon == weaponry.TypeWeapon.rocket)
+		if (Weapon == TypeWeapon.rocket)
 		{
 			icon_bullet_fill.gameObject.SetActive(false);
 			gun_rocket.SetActive(true);
 			text_number_bullet.gameObject.SetActive(false);
-			UnityEngine.Object.Destroy(gun_bullet);
+			Destroy(gun_bullet);
 		}
-		if (Weapon == weaponry.TypeWeapon.bullet)
+		if (Weapon == TypeWeapon.bullet)
 		{
 			icon_rocket_fill.transform.parent.gameObject.SetActive(false);
 			gun_bullet.SetActive(true);
 			text_number_rocket.gameObject.SetActive(false);
-			UnityEngine.Object.Destroy(gun_rocket);
+			Destroy(gun_rocket);
 			my_audio.clip = clip_bullet;
 		}
 		wheel_mesh = new Transform[4];
@@ -358,7 +357,7 @@ public class weaponry : MonoBehaviour
 	{
 		// target is only filled after this one-second delay.
 		yield return new WaitForSeconds(1f);
-		if (Weapon == weaponry.TypeWeapon.none && !AI_car || mode_game_id == 3 || mode_game_id == 4)
+		if (Weapon == TypeWeapon.none && !AI_car || mode_game_id == 3 || mode_game_id == 4)
 		{
 			UI_elements_scr.auto_fire_toggle.isOn = true;
 			UI_elements_scr.auto_fire_toggle.gameObject.SetActive(false);
@@ -372,18 +371,16 @@ public class weaponry : MonoBehaviour
 		target = new Transform[target_temp.Length - 1];
 		if (target_temp.Length - 1 > 0)
 		{
-			int num = 0;
-			int num2 = 0;
-			for (; num < target_temp.Length; num++)
+			int slot = 0;
+			for (int i = 0; i < target_temp.Length; i++)
 			{
-				if (car_controller.ID_Car != target_temp[num].transform.root.GetComponent<RCCCarControllerV2>().ID_Car)
+				if (car_controller.ID_Car != target_temp[i].transform.root.GetComponent<RCCCarControllerV2>().ID_Car)
 				{
-					target[num2] = target_temp[num].transform;
-					num2++;
+					target[slot] = target_temp[i].transform;
+					slot++;
 				}
 			}
 		}
-		yield break;
 	}
 
 	private void Update()
@@ -484,7 +481,7 @@ public class weaponry : MonoBehaviour
 		}
 		if (Car_HP > 0f && mode_game_id != 3 && mode_game_id != 4)
 		{
-			if (Weapon == weaponry.TypeWeapon.rocket)
+			if (Weapon == TypeWeapon.rocket)
 			{
 				if (number_rocket > 0)
 				{
@@ -507,7 +504,7 @@ public class weaponry : MonoBehaviour
 				}
 				auto_aim();
 			}
-			if (Weapon == weaponry.TypeWeapon.bullet)
+			if (Weapon == TypeWeapon.bullet)
 			{
 				if (number_bullet > 0)
 				{
@@ -568,33 +565,33 @@ public class weaponry : MonoBehaviour
 			hit_damage = Mathf.Clamp(hit_damage, 1f, 25f);
 			// Difficulty scales collision damage by 15% per game_complexity step. Example:
 			// complexity 2 turns a clamped 10 into 13.
-			hit_damage += hit_damage * ((float)game_complexity * 0.15f);
+			hit_damage += hit_damage * (game_complexity * 0.15f);
 			if (mode_game_id < 5 || mode_game_id > 7)
 			{
 				Car_HP -= hit_damage;
 			}
 			else
 			{
-				weaponry component = hit_col.transform.GetComponent<weaponry>();
+				weaponry hit_weaponry = hit_col.transform.GetComponent<weaponry>();
 				// A bomb moves only after the carrier's timer_getting_bomb has run out, and only
 				// to a car without one from a live carrier. The 1-second timer set on the receiver
 				// stops it bouncing straight back.
-				if (component.timer_getting_bomb <= 0f)
+				if (hit_weaponry.timer_getting_bomb <= 0f)
 				{
-					if (!bomb && component.Car_HP > 0f && component.bomb)
+					if (!bomb && hit_weaponry.Car_HP > 0f && hit_weaponry.bomb)
 					{
 						id_car_bomb = hit_col.transform.GetComponent<RCCCarControllerV2>().ID_Car;
-						component.bomb = false;
+						hit_weaponry.bomb = false;
 						if (hit_col.transform.GetComponent<AI_car>() != null)
 						{
 							hit_col.transform.GetComponent<AI_car>().timer_select_id_target = 0f;
 						}
-						bomb_obj = component.bomb_obj;
+						bomb_obj = hit_weaponry.bomb_obj;
 						// The bomb's first child is shown only while an AI car holds it.
 						bomb_obj.transform.GetChild(0).gameObject.SetActive(AI_car);
 						bomb_obj.transform.position = point_bomb.transform.position;
 						bomb_obj.transform.rotation = point_bomb.transform.rotation;
-						bomb_obj.transform.SetParent(base.transform);
+						bomb_obj.transform.SetParent(transform);
 						timer_getting_bomb = 1f;
 						mode_game_scr.add_handed_bomb(id_car_bomb, 1);
 						bomb = true;
@@ -681,7 +678,7 @@ public class weaponry : MonoBehaviour
 		{
 			// Weapon damage grows by 20% per complexity step. Armor, a percent, applies only to
 			// the player. Example: 10 at complexity 1 gives 12, and 25 armor leaves 9.
-			damage_temp += damage_temp * ((float)game_complexity * 0.2f);
+			damage_temp += damage_temp * (game_complexity * 0.2f);
 			if (!AI_car)
 			{
 				damage_temp -= damage_temp * car_player_armor / 100f;
@@ -708,8 +705,8 @@ public class weaponry : MonoBehaviour
 		{
 			// Within 15 units of the current checkpoint, the car advances to the next one,
 			// wrapping to 0 after the last.
-			float num = Vector3.Distance(my_transform.position, ChekPoint.GetChild(id_chek_point).position);
-			if (num < 15f)
+			float dist = Vector3.Distance(my_transform.position, ChekPoint.GetChild(id_chek_point).position);
+			if (dist < 15f)
 			{
 				for (int i = 0; i < mode_game_scr.player_info.Length; i++)
 				{
@@ -739,7 +736,6 @@ public class weaponry : MonoBehaviour
 		Time.timeScale = 0.3f;
 		yield return new WaitForSeconds(1f);
 		Time.timeScale = 1f;
-		yield break;
 	}
 
 	private IEnumerator inst_whell()
@@ -750,11 +746,9 @@ public class weaponry : MonoBehaviour
 		{
 			wheel_mesh[i].gameObject.gameObject.SetActive(false);
 			wheel_collider[i].gameObject.SetActive(false);
-			GameObject[] array = new GameObject[4];
-			array[i] = (UnityEngine.Object.Instantiate(Resources.Load("Prefabs/pref_wheel_sedan", typeof(GameObject)), wheel_mesh[i].position, wheel_mesh[i].rotation) as GameObject);
-			array[i].GetComponent<Rigidbody>().AddRelativeForce(Vector3.up * 20000f);
+			GameObject wheel = Instantiate(Resources.Load("Prefabs/pref_wheel_sedan", typeof(GameObject)), wheel_mesh[i].position, wheel_mesh[i].rotation) as GameObject;
+			wheel.GetComponent<Rigidbody>().AddRelativeForce(Vector3.up * 20000f);
 		}
-		yield break;
 	}
 
 	public IEnumerator resp()
@@ -778,8 +772,8 @@ public class weaponry : MonoBehaviour
 		{
 			VehicleDamage_scr.enabled = true;
 			VehicleDamage_scr.Repair();
-			text_number_bullet.text = string.Empty + number_bullet;
-			text_number_rocket.text = string.Empty + number_rocket;
+			text_number_bullet.text = "" + number_bullet;
+			text_number_rocket.text = "" + number_rocket;
 			text_resp.gameObject.SetActive(false);
 			UI_elements_scr.panel_control[PlayerPrefs.GetInt("control")].SetActive(true);
 			CarCamera.distance = camera_distance_start;
@@ -803,7 +797,6 @@ public class weaponry : MonoBehaviour
 			wheel_mesh[i].gameObject.gameObject.SetActive(true);
 			wheel_collider[i].gameObject.SetActive(true);
 		}
-		yield break;
 	}
 
 	private void ApplyDamage(float damage)
@@ -818,50 +811,50 @@ public class weaponry : MonoBehaviour
 
 	public void Fire()
 	{
-		if (Weapon == weaponry.TypeWeapon.rocket)
+		if (Weapon == TypeWeapon.rocket)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/rocket", typeof(GameObject)), point_spawn_rocket.position, point_spawn_rocket.rotation) as GameObject;
-			Rrojectile component = gameObject.transform.GetComponent<Rrojectile>();
-			component.start_speed_rocket = car_controller.speed;
-			component.id_car_launched = car_controller.ID_Car;
+			GameObject rocket = Instantiate(Resources.Load("Prefabs/rocket", typeof(GameObject)), point_spawn_rocket.position, point_spawn_rocket.rotation) as GameObject;
+			Rrojectile rocket_scr = rocket.transform.GetComponent<Rrojectile>();
+			rocket_scr.start_speed_rocket = car_controller.speed;
+			rocket_scr.id_car_launched = car_controller.ID_Car;
 			if (select_tarjet != null)
 			{
-				component.target = select_tarjet;
+				rocket_scr.target = select_tarjet;
 			}
 			number_rocket--;
 			if (!AI_car)
 			{
-				text_number_rocket.text = string.Empty + number_rocket;
+				text_number_rocket.text = "" + number_rocket;
 			}
 			// The 2 s reload restarts here and counts down in Update.
 			timer_reload_rocket = 2f;
 		}
-		if (Weapon == weaponry.TypeWeapon.bullet)
+		if (Weapon == TypeWeapon.bullet)
 		{
-			RaycastHit raycastHit;
-			Vector3 vector = point_spawn_bullet.TransformDirection(Vector3.forward);
-			Ray ray = new Ray(point_spawn_bullet.position, vector);
-			if (Physics.Raycast(point_spawn_bullet.position, vector, out raycastHit, 100f))
+			RaycastHit hit;
+			Vector3 dir = point_spawn_bullet.TransformDirection(Vector3.forward);
+			Ray ray = new Ray(point_spawn_bullet.position, dir);
+			if (Physics.Raycast(point_spawn_bullet.position, dir, out hit, 100f))
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/trail", typeof(GameObject)), point_spawn_bullet.position, point_spawn_bullet.rotation) as GameObject;
-				gameObject.GetComponent<TrailInstance>().Calculate(60f, point_spawn_bullet.position, raycastHit.point);
-				UnityEngine.Object.Instantiate(Resources.Load("Prefabs/hit_bullets", typeof(GameObject)), raycastHit.point, Quaternion.FromToRotation(Vector3.forward, raycastHit.normal));
-				if (raycastHit.collider.tag == "car")
+				GameObject trail = Instantiate(Resources.Load("Prefabs/trail", typeof(GameObject)), point_spawn_bullet.position, point_spawn_bullet.rotation) as GameObject;
+				trail.GetComponent<TrailInstance>().Calculate(60f, point_spawn_bullet.position, hit.point);
+				Instantiate(Resources.Load("Prefabs/hit_bullets", typeof(GameObject)), hit.point, Quaternion.FromToRotation(Vector3.forward, hit.normal));
+				if (hit.collider.tag == "car")
 				{
-					raycastHit.transform.SendMessage("ApplyDamage", 1);
-					raycastHit.transform.GetComponent<weaponry>().id_car_clash = car_controller.ID_Car;
+					hit.transform.SendMessage("ApplyDamage", 1);
+					hit.transform.GetComponent<weaponry>().id_car_clash = car_controller.ID_Car;
 				}
 			}
 			else
 			{
 				Vector3 point = ray.GetPoint(50f);
-				GameObject gameObject2 = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/trail", typeof(GameObject)), point_spawn_bullet.position, point_spawn_bullet.rotation) as GameObject;
-				gameObject2.GetComponent<TrailInstance>().Calculate(60f, point_spawn_bullet.position, point);
+				GameObject trail = Instantiate(Resources.Load("Prefabs/trail", typeof(GameObject)), point_spawn_bullet.position, point_spawn_bullet.rotation) as GameObject;
+				trail.GetComponent<TrailInstance>().Calculate(60f, point_spawn_bullet.position, point);
 			}
 			number_bullet--;
 			if (!AI_car)
 			{
-				text_number_bullet.text = string.Empty + number_bullet;
+				text_number_bullet.text = "" + number_bullet;
 			}
 			my_audio.Play();
 			timer_reload_bullet = 0.15f;
@@ -872,29 +865,29 @@ public class weaponry : MonoBehaviour
 	{
 		if (select_tarjet != null)
 		{
-			if (Weapon == weaponry.TypeWeapon.rocket)
+			if (Weapon == TypeWeapon.rocket)
 			{
 				point_spawn_rocket.LookAt(select_tarjet);
 			}
-			if (Weapon == weaponry.TypeWeapon.bullet)
+			if (Weapon == TypeWeapon.bullet)
 			{
 				point_spawn_bullet.LookAt(select_tarjet);
 			}
-			Vector3 vector = base.transform.InverseTransformPoint(select_tarjet.position);
+			Vector3 local_target = transform.InverseTransformPoint(select_tarjet.position);
 			// A locked target is dropped once it is more than 10 sideways, more than 100 ahead or
 			// less than 1 ahead.
-			if (Mathf.Abs(vector.x) > 10f || vector.z > 100f || vector.z < 1f)
+			if (Mathf.Abs(local_target.x) > 10f || local_target.z > 100f || local_target.z < 1f)
 			{
 				select_tarjet = null;
 			}
 			else if (!AI_car)
 			{
 				Line_sight = Physics.Linecast(my_transform.position, select_tarjet.position, 1 << LayerMask.NameToLayer("Building"));
-				float num = Vector3.Distance(my_transform.position, select_tarjet.position);
+				float size_aim = Vector3.Distance(my_transform.position, select_tarjet.position);
 				// The aim marker shrinks with distance: 20 away gives 50, and anything past 40
 				// stays at 30.
-				num = 70f - num;
-				num = Mathf.Clamp(num, 30f, 70f);
+				size_aim = 70f - size_aim;
+				size_aim = Mathf.Clamp(size_aim, 30f, 70f);
 				if (!Line_sight)
 				{
 					image_aim.gameObject.SetActive(true);
@@ -903,7 +896,7 @@ public class weaponry : MonoBehaviour
 				{
 					image_aim.gameObject.SetActive(false);
 				}
-				size_image_aim.sizeDelta = new Vector2(num, num);
+				size_image_aim.sizeDelta = new Vector2(size_aim, size_aim);
 				image_aim.position = Camera.main.WorldToScreenPoint(select_tarjet.position);
 			}
 			reset_position = false;
@@ -912,10 +905,10 @@ public class weaponry : MonoBehaviour
 		{
 			for (int i = 0; i < target.Length; i++)
 			{
-				Vector3 vector = base.transform.InverseTransformPoint(target[i].position);
+				Vector3 local_target = transform.InverseTransformPoint(target[i].position);
 				// Picking a new target is stricter than keeping one: it must be alive, between 10
 				// and 100 ahead, and to the right of centre (x > 0).
-				if (target[i].root.GetComponent<weaponry>().Car_HP > 0f && Mathf.Abs(vector.x) < 10f && vector.z > 10f && vector.z < 100f && vector.x > 0f && select_tarjet == null)
+				if (target[i].root.GetComponent<weaponry>().Car_HP > 0f && Mathf.Abs(local_target.x) < 10f && local_target.z > 10f && local_target.z < 100f && local_target.x > 0f && select_tarjet == null)
 				{
 					select_tarjet = target[i];
 					break;
@@ -930,11 +923,11 @@ public class weaponry : MonoBehaviour
 					Line_sight = false;
 					image_aim.gameObject.SetActive(false);
 				}
-				if (Weapon == weaponry.TypeWeapon.rocket)
+				if (Weapon == TypeWeapon.rocket)
 				{
 					point_spawn_rocket.localEulerAngles = new Vector3(0.3f, 90f, 0f);
 				}
-				if (Weapon == weaponry.TypeWeapon.bullet)
+				if (Weapon == TypeWeapon.bullet)
 				{
 					point_spawn_bullet.localEulerAngles = new Vector3(0.3f, 90f, 0f);
 				}
@@ -949,13 +942,11 @@ public class weaponry : MonoBehaviour
 		{
 			if (time_after_hit <= 0f)
 			{
-				ContactPoint[] contacts = col.contacts;
-				for (int i = 0; i < contacts.Length; i++)
+				foreach (ContactPoint contactPoint in col.contacts)
 				{
-					ContactPoint contactPoint = contacts[i];
 					// sqrMagnitude 400 is a relative speed of 20. Glass sparks also need a
 					// non-zero graphics quality.
-					if (col.relativeVelocity.sqrMagnitude > 400f && (double)quality_graphics != 0.0)
+					if (col.relativeVelocity.sqrMagnitude > 400f && quality_graphics != 0)
 					{
 						Sparkles_glass.transform.position = contactPoint.point;
 						Sparkles_glass.SetActive(true);
@@ -970,7 +961,7 @@ public class weaponry : MonoBehaviour
 				if (col.collider.tag == "car")
 				{
 					hit_col = col.transform;
-					pos_hit = base.transform.InverseTransformPoint(col.transform.position);
+					pos_hit = transform.InverseTransformPoint(col.transform.position);
 					// Hit damage falls off when the other car is ahead. At relative speed 20
 					// (sqrMagnitude 400), a car at or behind this one (z <= 0) gives 400/1/60 ≈
 					// 6.7; one 2 units ahead gives 400/20/60 ≈ 0.33. Update later clamps this to
@@ -982,7 +973,7 @@ public class weaponry : MonoBehaviour
 			// = 1.25 per contact event.
 			if (Strength_front > 0f || Strength_back > 0f)
 			{
-				pos_hit = base.transform.InverseTransformPoint(col.transform.position);
+				pos_hit = transform.InverseTransformPoint(col.transform.position);
 				dmg_Strength = col.relativeVelocity.sqrMagnitude / 80f;
 				if (pos_hit.z > 0f)
 				{
