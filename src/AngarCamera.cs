@@ -49,12 +49,10 @@ public class AngarCamera : MonoBehaviour
 	        {
                 if (touchDeltaPosition.x > 0)
                 {
-                    float temp_y = Mathf.Abs(touchDeltaPosition.x);
                     touchDeltaPosition.x = Mathf.MoveTowards(touchDeltaPosition.x, 0, Time.deltaTime * 5f);
                 }
                 if (touchDeltaPosition.x < 0)
                 {
-                    float temp_y = Mathf.Abs(touchDeltaPosition.x);
                     touchDeltaPosition.x = Mathf.MoveTowards(touchDeltaPosition.x, 0, Time.deltaTime * 5);
                 }
             }

@@ -30,7 +30,7 @@ public class Look_at : MonoBehaviour {
     
     void Start () {
         // Cached once, so a change of main camera later is not picked up.
-        Look_Target = ((GameObject)Camera.main.gameObject);
+        Look_Target = Camera.main.gameObject;
         canvas = GetComponent<Canvas>();
         // The bar must sit under a car whose root holds a weaponry component with four wheel_mesh
         // entries, or Start throws.

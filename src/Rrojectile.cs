@@ -59,7 +59,7 @@ public class Rrojectile : MonoBehaviour {
             {
                 // Destroy sets dest first, so the rocket stops moving from the next step and
                 // lifeTime expiry does nothing more.
-                transform.position = (hit.point);
+                transform.position = hit.point;
                 Destroy();
                 if (hit.transform.GetComponent<Rigidbody>() != null)
                 {
@@ -90,6 +90,6 @@ public class Rrojectile : MonoBehaviour {
         Explosion.SetActive(true);
         my_audio.clip = clip_explode;
         my_audio.Play();
-        Destroy(gameObject, (1f));
+        Destroy(gameObject, 1f);
     }
 }

@@ -35,7 +35,7 @@ public class TrailInstance : MonoBehaviour {
             lr.SetVertexCount(i+1);
 
             // vc must be at least 2; with 1 the ratio divides by zero.
-            float ratio = (float)i / ((float)vc - 1f);
+            float ratio = i / (vc - 1f);
 
             Vector3 segmentPos = Vector3.Lerp(sp, ep, ratio);
 

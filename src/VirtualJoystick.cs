@@ -58,7 +58,6 @@ public class VirtualJoystick : MonoBehaviour, IPointerDownHandler, IPointerUpHan
                     // last one wins.
                     for (int i = 0; i < Input.touchCount; i++)
                     {
-                        Touch touch = Input.touches[i];
                         if (Input.GetTouch(i).position.x < (Screen.width * 0.4f))
                         {
                             pos_point = Input.GetTouch(i).position;
