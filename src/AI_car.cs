@@ -512,11 +512,11 @@ public class AI_car : MonoBehaviour
     {
         RaycastHit hit;
 
-        Vector3 sensorStartPos = my_transform.TransformDirection(Vector3.forward);
+        Vector3 sensorDirection = my_transform.TransformDirection(Vector3.forward);
 
         Vector3 pos = new Vector3(my_transform.position.x, my_transform.position.y + heightRay, my_transform.position.z);
 
-        if (Physics.Raycast(pos, sensorStartPos, out hit, sensorLength))
+        if (Physics.Raycast(pos, sensorDirection, out hit, sensorLength))
         {
             if (hit.collider.tag == "car")
             {
@@ -532,7 +532,7 @@ public class AI_car : MonoBehaviour
             sensor_center = 0;
         }
 
-        if (Physics.Raycast(pos, Quaternion.AngleAxis(-sensorRayAngle, transform.up) * sensorStartPos, out hit, sensorLength * 0.6f))
+        if (Physics.Raycast(pos, Quaternion.AngleAxis(-sensorRayAngle, transform.up) * sensorDirection, out hit, sensorLength * 0.6f))
         {
             if (hit.collider.tag == "car")
             {
@@ -548,7 +548,7 @@ public class AI_car : MonoBehaviour
             sensor_left = 0;
         }
 
-        if (Physics.Raycast(pos, Quaternion.AngleAxis(sensorRayAngle, transform.up) * sensorStartPos, out hit, sensorLength * 0.6f))
+        if (Physics.Raycast(pos, Quaternion.AngleAxis(sensorRayAngle, transform.up) * sensorDirection, out hit, sensorLength * 0.6f))
         {
             if (hit.collider.tag == "car")
             {

@@ -60,7 +60,7 @@ public class Show_tricks : MonoBehaviour {
     int id_car_select;
 
     Vector3 start_pos_jump;
-    Transform my_trnsform;
+    Transform my_transform;
 
     void Start () {
         car_controller = GetComponent<RCCCarControllerV2>();
@@ -68,7 +68,7 @@ public class Show_tricks : MonoBehaviour {
         id_car_select = PlayerPrefs.GetInt("id_car_select");
         if (!car_controller.AIController & (mode_game >= 3 & mode_game <= 4))
         {
-            my_trnsform = transform;
+            my_transform = transform;
             UI_elements_scr = Camera.main.GetComponent<UI_elements>();
             mode_game_scr = Camera.main.GetComponent<mode_game>();
             Text_time_left_number = UI_elements_scr.Text_time_left_number;
@@ -98,7 +98,7 @@ public class Show_tricks : MonoBehaviour {
         {
             if (!jump)
             {
-                start_pos_jump = my_trnsform.position;
+                start_pos_jump = my_transform.position;
                 // A new jump inside the combo window that covers more than 30 m raises the
                 // multiplier, capped at 4.
                 if ((timer_reset_factor > 0f) & (distance_jump > 30f) & (factor < 4))
@@ -121,7 +121,7 @@ public class Show_tricks : MonoBehaviour {
             }
             else timer_ground_touching -= Time.deltaTime;
 
-            distance_jump = Vector3.Distance(start_pos_jump, my_trnsform.position);
+            distance_jump = Vector3.Distance(start_pos_jump, my_transform.position);
 
             // Only gains in distance score, so drifting back toward the start never subtracts
             // points.

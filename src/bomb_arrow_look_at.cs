@@ -7,12 +7,12 @@ public class bomb_arrow_look_at : MonoBehaviour
 {
 
     public Transform arrow;
-    private Transform my_transfotm;
+    private Transform my_transform;
     private Transform my_cam;
     // Use this for initialization
     void Start()
     {
-        my_transfotm = transform;
+        my_transform = transform;
         // Cached once; if no camera is tagged MainCamera at Start this throws, and Update depends
         // on it.
         my_cam = Camera.main.transform;

@@ -352,27 +352,28 @@ void Start ()
         else
         {
             // разгон
-            int a = PlayerPrefs.GetInt("car_up_" + id_car_select + "_" + 0) + PlayerPrefs.GetInt("car_up_" + id_car_select + "_" + 1);
+            int speed_levels = PlayerPrefs.GetInt("car_up_" + id_car_select + "_" + 0) + PlayerPrefs.GetInt("car_up_" + id_car_select + "_" + 1);
             // Upgrade slots 0 and 1 together give up to 6 levels, adding up to 30% of base speed.
-            // Example: base 200 with a = 3 gives 200 + 200*0.3*0.5 = 230.
-            car_max_speed = (int)(menu_car_setting.max_speed + menu_car_setting.max_speed * 0.3f * (a / 6f));
+            // Example: base 200 with speed_levels = 3 gives 200 + 200*0.3*0.5 = 230.
+            car_max_speed = (int)(menu_car_setting.max_speed + menu_car_setting.max_speed * 0.3f * (speed_levels / 6f));
             // ускорение
-            int b = PlayerPrefs.GetInt("car_up_" + id_car_select + "_" + 2) + PlayerPrefs.GetInt("car_up_" + id_car_select + "_" + 3);
-            // Same rule with slots 2 and 3. Example: base 5000 with b = 6 gives 6500.
-            car_acceleration = (int)(menu_car_setting.acceleration + menu_car_setting.acceleration * 0.3f * (b / 6f));
+            int acceleration_levels = PlayerPrefs.GetInt("car_up_" + id_car_select + "_" + 2) + PlayerPrefs.GetInt("car_up_" + id_car_select + "_" + 3);
+            // Same rule with slots 2 and 3. Example: base 5000 with acceleration_levels = 6 gives
+            // 6500.
+            car_acceleration = (int)(menu_car_setting.acceleration + menu_car_setting.acceleration * 0.3f * (acceleration_levels / 6f));
             // урон
-            int c = PlayerPrefs.GetInt("car_up_" + id_car_select + "_" + 4);
-            int aa = PlayerPrefs.GetInt("car_up_" + id_car_select + "_" + 5);
+            int rocket_level = PlayerPrefs.GetInt("car_up_" + id_car_select + "_" + 4);
+            int minigun_level = PlayerPrefs.GetInt("car_up_" + id_car_select + "_" + 5);
             // Damage is the plain sum of the rocket and minigun levels, 0 to 6. A weapon's button
             // shows only when its slot has at least one level.
-            car_damage = c + aa;
-            Button_select_rocket.SetActive(c == 0 ? false : true);
-            Button_select_mini_gun.SetActive(aa == 0 ? false : true);
+            car_damage = rocket_level + minigun_level;
+            Button_select_rocket.SetActive(rocket_level == 0 ? false : true);
+            Button_select_mini_gun.SetActive(minigun_level == 0 ? false : true);
             // броня
-            int d = PlayerPrefs.GetInt("car_up_" + id_car_select + "_" + 6) + PlayerPrefs.GetInt("car_up_" + id_car_select + "_" + 7);
+            int armor_levels = PlayerPrefs.GetInt("car_up_" + id_car_select + "_" + 6) + PlayerPrefs.GetInt("car_up_" + id_car_select + "_" + 7);
             // Here each armor level adds a full 30% of base and is not divided by 6. Example: base
-            // 20 with d = 2 gives 20 + 20*0.6 = 32. With d = 6 it gives 56.
-            car_armor = (int)(menu_car_setting.armor + menu_car_setting.armor * 0.3f * d);
+            // 20 with armor_levels = 2 gives 20 + 20*0.6 = 32. With armor_levels = 6 it gives 56.
+            car_armor = (int)(menu_car_setting.armor + menu_car_setting.armor * 0.3f * armor_levels);
             // цвет машины
             car_color_temp = menu_car_setting.material_car_body.color;
             Button_buy_car.SetActive(false);
@@ -448,11 +449,11 @@ void Start ()
     {
         // weapon_select_ values: 0 none, 1 rocket, 2 minigun. This runs once after each change and
         // then clears its flag.
-        int a = PlayerPrefs.GetInt("weapon_select_" + id_car_select);
-        Button_select_rocket.GetComponent<Image>().color = a == 1 ? Color.green : Color.white;
-        Button_select_mini_gun.GetComponent<Image>().color = a == 2 ? Color.green : Color.white;
-        menu_car_setting.gun_rocket.SetActive(a == 1 ? true : false);
-        menu_car_setting.mini_gun.SetActive(a == 2 ? true : false);
+        int weapon_select = PlayerPrefs.GetInt("weapon_select_" + id_car_select);
+        Button_select_rocket.GetComponent<Image>().color = weapon_select == 1 ? Color.green : Color.white;
+        Button_select_mini_gun.GetComponent<Image>().color = weapon_select == 2 ? Color.green : Color.white;
+        menu_car_setting.gun_rocket.SetActive(weapon_select == 1 ? true : false);
+        menu_car_setting.mini_gun.SetActive(weapon_select == 2 ? true : false);
         select_weapon_b = false;
     }
 
@@ -463,8 +464,8 @@ void Start ()
         // number of car_up_ slots.
         for (int a = 0; a < text_tuning_up.Length; a++)
         {
-            int c = PlayerPrefs.GetInt("car_up_" + id_car_select + "_" + a);
-            text_tuning_up[a].text = c + "/3";
+            int level = PlayerPrefs.GetInt("car_up_" + id_car_select + "_" + a);
+            text_tuning_up[a].text = level + "/3";
         }
 
         // id_buy_item 1 to 8 maps to slot id-1. 99 means no item is picked.
@@ -974,12 +975,12 @@ public void save_name_player()
 
     public void select_weapon (int id_button)
     {
-        int a = PlayerPrefs.GetInt("weapon_select_" + id_car_select);
+        int weapon_select = PlayerPrefs.GetInt("weapon_select_" + id_car_select);
         // Pressing the weapon already equipped unequips it. Otherwise that weapon replaces the
         // current one.
         if (id_button == 0)
         {
-            if (a == 1)
+            if (weapon_select == 1)
             {
                 PlayerPrefs.SetInt("weapon_select_" + id_car_select, 0);
             }
@@ -991,7 +992,7 @@ public void save_name_player()
         }
         if (id_button == 1)
         {
-            if (a == 2)
+            if (weapon_select == 2)
             {
                 PlayerPrefs.SetInt("weapon_select_" + id_car_select, 0);
             }
@@ -1061,23 +1062,23 @@ public void save_name_player()
     {
         // Stored modes: 0 to 2 derby, 3 and 4 trick, 5 to 7 bomb, 8 and 9 race. Each range loads
         // its own scene.
-        int a = PlayerPrefs.GetInt("mode_game");
-        if (a < 3)
+        int mode_game = PlayerPrefs.GetInt("mode_game");
+        if (mode_game < 3)
         {
             Application.LoadLevel("track_1");
         }
         // трюки
-        if (a > 2 && a < 5)
+        if (mode_game > 2 && mode_game < 5)
         {
             Application.LoadLevel("track_2");
         }
         // ловля бомбы
-        if (a > 4 && a < 8)
+        if (mode_game > 4 && mode_game < 8)
         {
             Application.LoadLevel("track_1");
         }
         // гонки
-        if (a > 7)
+        if (mode_game > 7)
         {
             Application.LoadLevel("track_3");
         }
@@ -1122,11 +1123,11 @@ public void save_name_player()
                 {
                     // Goal is 5 plus the number of full groups of five wins while that is under 10.
                     // Example: 23 wins gives 9. At 25 wins or more the goal is 10.
-                    int c = (int)Mathf.Round((win_game / 5));
-                    if (5 + c < 10)
+                    int win_groups = (int)Mathf.Round((win_game / 5));
+                    if (5 + win_groups < 10)
                     {
-                        Text_game_goal_info.text = "- " + (5 +c) + " " + Localization.text_game_goal[id_button];
-                        PlayerPrefs.SetInt("game_goal", 5 + c);
+                        Text_game_goal_info.text = "- " + (5 +win_groups) + " " + Localization.text_game_goal[id_button];
+                        PlayerPrefs.SetInt("game_goal", 5 + win_groups);
                     }
                     else
                     {
@@ -1145,11 +1146,11 @@ public void save_name_player()
                 {
                    // Goal is 2 plus the number of full groups of five wins while that is under 5,
                    // so at most 4. At 15 wins or more the goal is 5.
-                   int d = (int)Mathf.Round((win_game / 5));
-                    if (2 + d < 5)
+                   int win_groups = (int)Mathf.Round((win_game / 5));
+                    if (2 + win_groups < 5)
                     {
-                        Text_game_goal_info.text = "- " + Localization.text_game_goal[mode_game] + " " + (2 + d);
-                        PlayerPrefs.SetInt("game_goal", 2 + d);
+                        Text_game_goal_info.text = "- " + Localization.text_game_goal[mode_game] + " " + (2 + win_groups);
+                        PlayerPrefs.SetInt("game_goal", 2 + win_groups);
                     }
                     else
                     {

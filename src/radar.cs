@@ -80,22 +80,22 @@ public class radar : MonoBehaviour
 			my_transform.rotation = Quaternion.Euler(0, car_player.eulerAngles.y, 0);
 			for(int j = 0; j < target_car_mas.Length; j++)
 			{
-				Quaternion end_end_end = Quaternion.Euler(90f,target_car_mas[j].eulerAngles.y + changeArrowAxis, 0f); 
-				arrow_mas_target[j].rotation = end_end_end; 
-				Vector3 end = new Vector3(target_car_mas[j].position.x,20,target_car_mas[j].position.z);
-				arrow_mas_target[j].position = end;
+				Quaternion arrow_rotation = Quaternion.Euler(90f,target_car_mas[j].eulerAngles.y + changeArrowAxis, 0f); 
+				arrow_mas_target[j].rotation = arrow_rotation; 
+				Vector3 arrow_pos = new Vector3(target_car_mas[j].position.x,20,target_car_mas[j].position.z);
+				arrow_mas_target[j].position = arrow_pos;
 
 				if (target_car_mas [j].root.GetComponent<weaponry> ().Car_HP > 0f) {
 					// An arrow farther than radarDistance from the centre is hidden and a border
 					// arrow is pinned at that distance, pointing toward it.
-					if (Vector3.Distance (radarBG.position, end) > radarDistance) { //проверка маштабирования радара и дистанцией до машины
+					if (Vector3.Distance (radarBG.position, arrow_pos) > radarDistance) { //проверка маштабирования радара и дистанцией до машины
 						helpTransform.LookAt (arrow_mas_target [j]);
-						Vector3 end_b = radarBG.position + radarDistance * helpTransform.forward;
+						Vector3 border_pos = radarBG.position + radarDistance * helpTransform.forward;
 						borders_arrow [j].LookAt (arrow_mas_target [j]);
 						// Only yaw is kept from LookAt, so the border arrow lies flat facing the
 						// radar camera.
 						borders_arrow [j].rotation = Quaternion.Euler (90, borders_arrow [j].eulerAngles.y, 0f);
-						borders_arrow [j].position = new Vector3 (end_b.x, borders_arrow [j].position.y, end_b.z);
+						borders_arrow [j].position = new Vector3 (border_pos.x, borders_arrow [j].position.y, border_pos.z);
 						borders_arrow [j].gameObject.layer = LayerMask.NameToLayer ("Radar");
 						arrow_mas_target [j].gameObject.layer = LayerMask.NameToLayer ("Invisible");
 					} else {
@@ -139,25 +139,25 @@ public class radar : MonoBehaviour
 				float rand_y = UnityEngine.Random.Range(20.5f,21.5f);
 				obj_border_arrow.transform.position = new Vector3(0f,rand_y,0f);
 				borders_arrow[p] = obj_border_arrow.transform;//копирую объекты, в массив
-				Color colorBlack;
+				Color color_arrow;
 				if(color_arrow_RGB)
 				{//случайный цвет
 				float color_1 = UnityEngine.Random.Range(0f,1f);
 				float color_2 = UnityEngine.Random.Range(0f,1f);
 				float color_3 = UnityEngine.Random.Range(0f,1f);
-					colorBlack = new Color(color_1,color_2,color_3, 0.8f);
+					color_arrow = new Color(color_1,color_2,color_3, 0.8f);
 					// With random colours on, the car body marker takes the same colour as its
 					// arrows.
-					target[g].GetComponent<weaponry>().car_body_temp.color = colorBlack;
+					target[g].GetComponent<weaponry>().car_body_temp.color = color_arrow;
 				}
 				else{
-					colorBlack = Color.gray;
+					color_arrow = Color.gray;
 				}
-				obj_border_arrow.GetComponent<SpriteRenderer>().color = colorBlack;//красить метки вражеских машин колором, для стрелок и для цветов маштабирования не зависит
+				obj_border_arrow.GetComponent<SpriteRenderer>().color = color_arrow;//красить метки вражеских машин колором, для стрелок и для цветов маштабирования не зависит
 				target_car_mas[p] = target[g];
 				arrow_mas_target[p] = obj_arrow.transform;
 				arrow_mas_target[p].position = new Vector3(target[g].position.x , 81 , target[g].position.z); 
-				obj_arrow.GetComponent<SpriteRenderer>().color = colorBlack;//красить в цвет
+				obj_arrow.GetComponent<SpriteRenderer>().color = color_arrow;//красить в цвет
 				p++;
 			}
 		}

@@ -62,7 +62,7 @@ public class weaponry : MonoBehaviour
 
 	private Transform hit_col;
 
-	private Transform select_tarjet;
+	private Transform select_target;
 
 	private Transform ChekPoint;
 
@@ -487,7 +487,7 @@ public class weaponry : MonoBehaviour
 				{
 					if (timer_reload_rocket <= 0f)
 					{
-						if (fireInput > 0f || (select_tarjet != null && auto_fire && !Line_sight))
+						if (fireInput > 0f || (select_target != null && auto_fire && !Line_sight))
 						{
 							Fire();
 						}
@@ -510,7 +510,7 @@ public class weaponry : MonoBehaviour
 				{
 					if (timer_reload_bullet <= 0f)
 					{
-						if (fireInput > 0f || (select_tarjet != null && auto_fire && !Line_sight))
+						if (fireInput > 0f || (select_target != null && auto_fire && !Line_sight))
 						{
 							Fire();
 							if (!AI_car && show_weapon == 0 && !RIFLE_fire.activeInHierarchy)
@@ -817,9 +817,9 @@ public class weaponry : MonoBehaviour
 			Rrojectile rocket_scr = rocket.transform.GetComponent<Rrojectile>();
 			rocket_scr.start_speed_rocket = car_controller.speed;
 			rocket_scr.id_car_launched = car_controller.ID_Car;
-			if (select_tarjet != null)
+			if (select_target != null)
 			{
-				rocket_scr.target = select_tarjet;
+				rocket_scr.target = select_target;
 			}
 			number_rocket--;
 			if (!AI_car)
@@ -863,27 +863,27 @@ public class weaponry : MonoBehaviour
 
 	private void auto_aim()
 	{
-		if (select_tarjet != null)
+		if (select_target != null)
 		{
 			if (Weapon == TypeWeapon.rocket)
 			{
-				point_spawn_rocket.LookAt(select_tarjet);
+				point_spawn_rocket.LookAt(select_target);
 			}
 			if (Weapon == TypeWeapon.bullet)
 			{
-				point_spawn_bullet.LookAt(select_tarjet);
+				point_spawn_bullet.LookAt(select_target);
 			}
-			Vector3 local_target = transform.InverseTransformPoint(select_tarjet.position);
+			Vector3 local_target = transform.InverseTransformPoint(select_target.position);
 			// A locked target is dropped once it is more than 10 sideways, more than 100 ahead or
 			// less than 1 ahead.
 			if (Mathf.Abs(local_target.x) > 10f || local_target.z > 100f || local_target.z < 1f)
 			{
-				select_tarjet = null;
+				select_target = null;
 			}
 			else if (!AI_car)
 			{
-				Line_sight = Physics.Linecast(my_transform.position, select_tarjet.position, 1 << LayerMask.NameToLayer("Building"));
-				float size_aim = Vector3.Distance(my_transform.position, select_tarjet.position);
+				Line_sight = Physics.Linecast(my_transform.position, select_target.position, 1 << LayerMask.NameToLayer("Building"));
+				float size_aim = Vector3.Distance(my_transform.position, select_target.position);
 				// The aim marker shrinks with distance: 20 away gives 50, and anything past 40
 				// stays at 30.
 				size_aim = 70f - size_aim;
@@ -897,7 +897,7 @@ public class weaponry : MonoBehaviour
 					image_aim.gameObject.SetActive(false);
 				}
 				size_image_aim.sizeDelta = new Vector2(size_aim, size_aim);
-				image_aim.position = Camera.main.WorldToScreenPoint(select_tarjet.position);
+				image_aim.position = Camera.main.WorldToScreenPoint(select_target.position);
 			}
 			reset_position = false;
 		}
@@ -908,9 +908,9 @@ public class weaponry : MonoBehaviour
 				Vector3 local_target = transform.InverseTransformPoint(target[i].position);
 				// Picking a new target is stricter than keeping one: it must be alive, between 10
 				// and 100 ahead, and to the right of centre (x > 0).
-				if (target[i].root.GetComponent<weaponry>().Car_HP > 0f && Mathf.Abs(local_target.x) < 10f && local_target.z > 10f && local_target.z < 100f && local_target.x > 0f && select_tarjet == null)
+				if (target[i].root.GetComponent<weaponry>().Car_HP > 0f && Mathf.Abs(local_target.x) < 10f && local_target.z > 10f && local_target.z < 100f && local_target.x > 0f && select_target == null)
 				{
-					select_tarjet = target[i];
+					select_target = target[i];
 					break;
 				}
 			}
