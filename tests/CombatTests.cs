@@ -1,5 +1,4 @@
-// Jobs R5 to R7, R17, R18, R20 and R21: weapons, collisions and wrecks, AI rivals, radar, health
-// bars, FPS and effects.
+// Weapons, collisions and wrecks, AI rivals, radar, health bars, FPS and effects.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,7 +9,7 @@ public class CombatTests : Play
     static GameObject[] Named(string name) => Engine.Objects.Where(g => g.name == name).ToArray();
 
     [Fact]
-    public void R5_rockets_home_and_hit_the_minigun_draws_trails_and_ammo_comes_from_upgrades()
+    public void Rockets_home_and_hit_the_minigun_draws_trails_and_ammo_comes_from_upgrades()
     {
         PlayerPrefs.SetInt("car_up_0_4", 2);
         PlayerPrefs.SetInt("weapon_select_0", 1);
@@ -59,7 +58,7 @@ public class CombatTests : Play
     }
 
     [Fact]
-    public void R6_a_ram_damages_by_speed_and_side_and_a_wreck_explodes_scores_and_respawns()
+    public void A_ram_damages_by_speed_and_side_and_a_wreck_explodes_scores_and_respawns()
     {
         PlayerPrefs.SetInt("car_max_speed", 300);
         PlayerPrefs.SetInt("car_acceleration", 7800);
@@ -93,7 +92,7 @@ public class CombatTests : Play
     }
 
     [Fact]
-    public void R7_rivals_chase_rivals_follow_waypoints_pass_the_bomb_and_return_when_stuck()
+    public void Rivals_chase_rivals_follow_waypoints_pass_the_bomb_and_return_when_stuck()
     {
         Race("track_1", 0);
         Go();
@@ -135,7 +134,7 @@ public class CombatTests : Play
     }
 
     [Fact]
-    public void R17_radar_puts_an_arrow_on_each_live_rival_edge_arrows_out_of_range_none_for_wrecks()
+    public void Radar_puts_an_arrow_on_each_live_rival_edge_arrows_out_of_range_none_for_wrecks()
     {
         Race("track_1", 0);
         Go();
@@ -167,7 +166,7 @@ public class CombatTests : Play
     }
 
     [Fact]
-    public void R18_health_bars_face_the_camera_fade_with_distance_and_far_cars_hide_weapons_and_wheels()
+    public void Health_bars_face_the_camera_fade_with_distance_and_far_cars_hide_weapons_and_wheels()
     {
         PlayerPrefs.SetInt("weapon_select_0", 1);
         Race("track_1", 0);
@@ -194,7 +193,7 @@ public class CombatTests : Play
     }
 
     [Fact]
-    public void R20_fps_display_shows_frame_time_and_rate()
+    public void Fps_display_shows_frame_time_and_rate()
     {
         Race("track_1", 0);
         Do("frames 120");
@@ -202,7 +201,7 @@ public class CombatTests : Play
     }
 
     [Fact]
-    public void R21_hit_effects_switch_off_or_go_and_the_shot_trail_fades_out()
+    public void Hit_effects_switch_off_or_go_and_the_shot_trail_fades_out()
     {
         PlayerPrefs.SetInt("car_up_0_5", 1);
         PlayerPrefs.SetInt("weapon_select_0", 2);

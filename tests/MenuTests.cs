@@ -1,4 +1,4 @@
-// Jobs M1 to M14: the garage menu, driven as a user taps it.
+// The garage menu, driven as a user taps it.
 using System.Globalization;
 using System.IO;
 using System.Net;
@@ -14,7 +14,7 @@ public class MenuTests : Play
     menu M => Scene<menu>();
 
     [Fact]
-    public void M1_first_launch_stores_defaults_takes_the_machine_language_and_asks_for_a_name()
+    public void First_launch_stores_defaults_takes_the_machine_language_and_asks_for_a_name()
     {
         var culture = CultureInfo.CurrentUICulture;
         CultureInfo.CurrentUICulture = new CultureInfo("ru-RU");
@@ -37,7 +37,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M2_typed_name_is_shown_and_saved_an_empty_one_cannot_be()
+    public void Typed_name_is_shown_and_saved_an_empty_one_cannot_be()
     {
         Load("menu");
         Do("set InputField_name_player Ann", "frames 1");
@@ -53,7 +53,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M3_options_store_each_setting_and_highlight_it()
+    public void Options_store_each_setting_and_highlight_it()
     {
         Garage();
         Do("click menu_button 1", "frames 1");
@@ -84,7 +84,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M4_language_change_refills_texts_and_is_kept_for_the_next_start()
+    public void Language_change_refills_texts_and_is_kept_for_the_next_start()
     {
         Garage();
         Do("click menu_button 1", "frames 1", "set Dropdown_language 6", "click game_setting 0", "frames 1");
@@ -96,7 +96,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M5_cars_are_shown_with_their_bars_and_bought_with_rating_points()
+    public void Cars_are_shown_with_their_bars_and_bought_with_rating_points()
     {
         Garage();
         Do("click menu_button 0", "frames 200");
@@ -122,7 +122,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M6_tuning_prices_pay_in_money_raise_the_level_and_stop_at_three()
+    public void Tuning_prices_pay_in_money_raise_the_level_and_stop_at_three()
     {
         PlayerPrefs.SetInt("player_money", 20000);
         Garage();
@@ -153,7 +153,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M7_weapon_choice_fits_or_removes_and_turns_the_button_green()
+    public void Weapon_choice_fits_or_removes_and_turns_the_button_green()
     {
         PlayerPrefs.SetInt("car_up_0_4", 1);
         PlayerPrefs.SetInt("car_up_0_5", 1);
@@ -172,7 +172,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M8_paint_previews_pays_500_and_undoes_an_unpaid_preview()
+    public void Paint_previews_pays_500_and_undoes_an_unpaid_preview()
     {
         PlayerPrefs.SetInt("player_money", 1000);
         Garage();
@@ -195,7 +195,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M9_mode_choice_stores_mode_and_goal_and_start_loads_its_track()
+    public void Mode_choice_stores_mode_and_goal_and_start_loads_its_track()
     {
         PlayerPrefs.SetInt("mode_game_win_0", 12);
         Garage();
@@ -217,7 +217,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M10_a_swipe_spins_the_platform_which_coasts_and_turns_to_230_for_tuning()
+    public void A_swipe_spins_the_platform_which_coasts_and_turns_to_230_for_tuning()
     {
         Garage();
         var platform = Scene<AngarCamera>().platform.transform;
@@ -233,7 +233,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M11_purchases_are_unpaid_unless_marked_paid_and_restore_hides_its_button()
+    public void Purchases_are_unpaid_unless_marked_paid_and_restore_hides_its_button()
     {
         Garage();
         Assert.Contains("Billing is supported", output.ToString());
@@ -259,7 +259,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M12_rate_us_asks_at_zero_fills_stars_and_opens_the_store_for_three_or_more()
+    public void Rate_us_asks_at_zero_fills_stars_and_opens_the_store_for_three_or_more()
     {
         PlayerPrefs.SetInt("RateUs", 0);
         Garage();
@@ -282,7 +282,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M13_share_buttons_open_the_fan_page_a_tweet_the_store_and_the_developer_page()
+    public void Share_buttons_open_the_fan_page_a_tweet_the_store_and_the_developer_page()
     {
         Garage();
         Do("click menu_button 2", "click soc_button 0", "click soc_button 1", "click soc_button 2");
@@ -322,7 +322,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M14_banner_shows_after_a_good_connection_check_and_pays_once_when_opened()
+    public void Banner_shows_after_a_good_connection_check_and_pays_once_when_opened()
     {
         var proxy = System.Net.Http.HttpClient.DefaultProxy;
         try

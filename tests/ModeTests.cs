@@ -1,5 +1,4 @@
-// Jobs R8 to R16 and R19: each match mode's board, timers, end, place and rewards, tricks, and the
-// finish screen.
+// Each match mode's board, timers, end, place and rewards, tricks, and the finish screen.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -17,7 +16,7 @@ public class ModeTests : Play
     static int Rating => int.Parse(Ui.text_reward_rating.text);
 
     [Fact]
-    public void R8_deathmatch_ends_when_a_car_reaches_the_goal_and_pays_by_place()
+    public void Deathmatch_ends_when_a_car_reaches_the_goal_and_pays_by_place()
     {
         Race("track_1", 0, goal: 2);
         Go();
@@ -40,7 +39,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void R9_last_man_standing_wins_with_four_wrecks_and_loses_when_the_timer_runs_out()
+    public void Last_man_standing_wins_with_four_wrecks_and_loses_when_the_timer_runs_out()
     {
         Race("track_1", 1);
         Go();
@@ -62,7 +61,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void R10_wrecks_in_advance_counts_the_lead_over_the_best_rival_both_ways()
+    public void Wrecks_in_advance_counts_the_lead_over_the_best_rival_both_ways()
     {
         Race("track_1", 2, goal: 3);
         Go();
@@ -92,7 +91,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void R11_stunt_countdown_runs_five_minutes_while_rivals_score_then_places_the_player()
+    public void Stunt_countdown_runs_five_minutes_while_rivals_score_then_places_the_player()
     {
         Race("track_2", 3);
         Go();
@@ -114,7 +113,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void R12_stunt_target_ends_when_the_players_banked_tricks_reach_the_goal()
+    public void Stunt_target_ends_when_the_players_banked_tricks_reach_the_goal()
     {
         Race("track_2", 4, goal: 20);
         Go();
@@ -130,7 +129,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void R13_pass_the_bomb_plays_its_rounds_pays_passes_and_blows_up_the_carrier()
+    public void Pass_the_bomb_plays_its_rounds_pays_passes_and_blows_up_the_carrier()
     {
         Race("track_1", 5);
         Go();
@@ -147,7 +146,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void R14_lap_race_counts_checkpoints_in_order_and_finishes_on_the_last_lap()
+    public void Lap_race_counts_checkpoints_in_order_and_finishes_on_the_last_lap()
     {
         Race("track_3", 8, goal: 1);
         Go();
@@ -215,7 +214,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void R15_knock_out_race_wrecks_the_last_car_when_the_fourth_completes_a_lap()
+    public void Knock_out_race_wrecks_the_last_car_when_the_fourth_completes_a_lap()
     {
         Race("track_3", 9);
         Go();
@@ -255,7 +254,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void R16_tricks_score_the_jump_flip_and_landing_and_bank_them_with_the_combo_factor()
+    public void Tricks_score_the_jump_flip_and_landing_and_bank_them_with_the_combo_factor()
     {
         Race("track_2", 3);
         Go();
@@ -308,7 +307,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void R19_finish_screen_stops_time_shows_the_table_with_the_player_in_green_and_stores_rewards()
+    public void Finish_screen_stops_time_shows_the_table_with_the_player_in_green_and_stores_rewards()
     {
         PlayerPrefs.SetInt("player_money", 100);
         Race("track_2", 4, goal: 300);

@@ -1,4 +1,4 @@
-// Jobs R1 to R4: race setup, countdown, driving and the pause menu.
+// Race setup, countdown, driving and the pause menu.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -6,7 +6,7 @@ using Xunit;
 public class RaceTests : Play
 {
     [Fact]
-    public void R1_setup_places_the_chosen_car_and_four_rivals_applies_settings_and_holds_them()
+    public void Setup_places_the_chosen_car_and_four_rivals_applies_settings_and_holds_them()
     {
         PlayerPrefs.SetInt("sound", 1);
         PlayerPrefs.SetFloat("volume", 0.4f);
@@ -44,7 +44,7 @@ public class RaceTests : Play
     }
 
     [Fact]
-    public void R2_countdown_shows_3_2_1_GO_then_the_controls_and_lets_the_cars_go()
+    public void Countdown_shows_3_2_1_GO_then_the_controls_and_lets_the_cars_go()
     {
         Race("track_1", 1);
         Do("click click_to_continue");
@@ -69,7 +69,7 @@ public class RaceTests : Play
     }
 
     [Fact]
-    public void R3_pedals_arrows_wheel_and_tilt_drive_the_players_car()
+    public void Pedals_arrows_wheel_and_tilt_drive_the_players_car()
     {
         Race("track_2", 3);
         Go();
@@ -105,7 +105,7 @@ public class RaceTests : Play
     }
 
     [Fact]
-    public void R4_pause_menu_pauses_sets_the_camera_and_quits_to_car_choice()
+    public void Pause_menu_pauses_sets_the_camera_and_quits_to_car_choice()
     {
         Race("track_1", 0);
         Assert.False(Shows("Text_button_continue: Continue"));
