@@ -41,7 +41,7 @@ public class Look_at : MonoBehaviour {
         dist_rend = 35 * (PlayerPrefs.GetInt("quality_graphics") + 1);
 
         wheel = new GameObject[4];
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < wheel.Length; i++)
         {
             wheel[i] = weaponry_scr.wheel_mesh[i].gameObject;
         }
@@ -69,7 +69,7 @@ public class Look_at : MonoBehaviour {
                 if (weapon_car.activeInHierarchy)
                 {
                     weapon_car.SetActive(false);
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < wheel.Length; i++)
                     {
                         wheel[i].SetActive(false);
                     }
@@ -80,7 +80,7 @@ public class Look_at : MonoBehaviour {
                 if (!weapon_car.activeInHierarchy)
                 {
                     weapon_car.SetActive(true);
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < wheel.Length; i++)
                     {
                         wheel[i].SetActive(true);
                     }
